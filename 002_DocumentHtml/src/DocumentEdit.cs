@@ -43,7 +43,7 @@ namespace DocumentHtml
 				
 				// The check runs on every request, postbacks included; the save handler repeats
 				// it.
-				if(!vs.Authentication.Authenticate.IsAdmin)
+				if(!cylaria.Authentication.Authenticate.IsAdmin)
 				{
 					Response.Write("You have not enough right to acces this action");
 					return;
@@ -67,7 +67,7 @@ namespace DocumentHtml
 		{
 			try
 			{
-				if(!vs.Authentication.Authenticate.IsAdmin)
+				if(!cylaria.Authentication.Authenticate.IsAdmin)
 				{
 					Response.Write("You have not enough right to acces this action");
 					return;

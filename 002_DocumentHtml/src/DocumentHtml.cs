@@ -54,7 +54,7 @@ namespace DocumentHtml
 					DocumentHtmlInfo info = this.LoadDoc();
 					lblContent.Text = info.Content;
 
-					if( vs.Authentication.Authenticate.IsAdmin)
+					if( cylaria.Authentication.Authenticate.IsAdmin)
 					{
 						// Must run before SettingUrl is read for the edit link.
 						GetDomainKeyword(ActionID);
