@@ -1,0 +1,2 @@
+<%@ Page Language="C#" Inherits="cylaria.Control.vsBlankPage" %>
+<html><body></body></html>
