@@ -15,19 +15,19 @@ namespace DocumentHtml
 		protected System.Web.UI.WebControls.Button btnSave;
 
 		/// <summary>
-		/// The script string is built but never registered, so the links in lblReminder have no
-		/// function to call on the page.
+		/// Registers setvalue, which the links in lblReminder call to fill the cache time.
 		/// </summary>
 		private void RegScript()
 		{
 			string clickscript = @"
-<javascript>
+<script type='text/javascript'>
     function setvalue(val)
     {
-        var c = document.getElementById(" + txtCacheTime.ClientID + @");
+        var c = document.getElementById('" + txtCacheTime.ClientID + @"');
         if(c) c.value = val;
     }
-</javascript>";
+</script>";
+			Page.ClientScript.RegisterClientScriptBlock(typeof(string), "setvalue", clickscript);
 
 			// 60*24 = 1440, 43200 and 365*24*60 = 525600, matching the day, month and year links.
 			int[] vals ={60*24, 43200,365*24*60};
@@ -48,6 +48,7 @@ namespace DocumentHtml
 					Response.Write("You have not enough right to acces this action");
 					return;
 				}
+				RegScript();
 				if(Page.IsPostBack==false)
 				{
 					DocumentHtmlController crl =new DocumentHtmlController();
