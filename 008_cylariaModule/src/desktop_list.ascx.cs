@@ -97,7 +97,7 @@ namespace cylaria.Module
             if (intPageCount > 1)
             {
                 kpage.Visible = true;
-                string pattern = cylaria.Core.UrlProvider.RootFolder + "/article/list/@@page/" + cylaria.Core.UrlProvider.AdminPage;
+                string pattern = cylaria.Core.UrlProvider.RootFolder + "/desktop/list/" + cylaria.Core.UrlProvider.AdminPage + "?pg=@@page";
                 kpage.showing(intPageCount, pg, pattern);
             }
             else
