@@ -9,6 +9,7 @@ namespace cylaria.Authentication
 		#region SQL-------------------------------------------------------------
 		private const string INSERT_USR_USERS = "INSERT INTO USR_Users (UserName, Password, Email, Fullname, IsSuperAdmin, SiteAdmin, RegistedDate) VALUES (@UserName, @Password, @Email, @Fullname, @IsSuperAdmin, @SiteAdmin, @RegistedDate)";
 		private const string LOAD_USR_USERS = "SELECT UserName, Password, Email, Fullname, IsSuperAdmin, SiteAdmin, RegistedDate FROM USR_Users WHERE (UserName = @UserName)";
+		private const string LIST_USR_USERS = "SELECT UserName, Fullname, Email, RegistedDate FROM USR_Users ORDER BY UserName";
 		#endregion
 		#region METHODS---------------------------------------------------------
 		public int Insert(User user)
@@ -40,6 +41,11 @@ namespace cylaria.Authentication
 			user.SiteAdmin = row["SiteAdmin"].ToString();
 			user.RegistedDate = (DateTime)row["RegistedDate"];
 			return user;
+		}
+
+		public DataTable LoadList()
+		{
+			return DataFactory.SelectTable(LIST_USR_USERS);
 		}
 		#endregion
 	}
