@@ -99,7 +99,7 @@ namespace Booking
                     contents = contents.Replace("[[TRAVELERS]]", HttpUtility.HtmlEncode(this.ddlTravelers .SelectedValue));
                     try
                     {
-                        CommonFunction.SendMail(mailTo, "Room booking by " + PortalUtils.SiteName, contents);
+                        CommonFunction.SendMail(mailTo, "Flight booking by " + PortalUtils.SiteName, contents);
                     }
                     catch { }
                     Session["msg"] = contents;

@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="Booking.booking_message" %>
+<asp:Label id="lblInfo" runat="server" />
