@@ -68,7 +68,7 @@ namespace cylaria.ImageGalery
 			if (total * page_size  <  count)
 				total++;
 			
-			string link="/portal/galery/imagegalery.aspx?pg=@@page";
+			string link="/portal/galery/ImageGalery.aspx?pg=@@page";
 			paging.Visible=true;
 			paging.showing(total,pg,link);					
 			
@@ -98,13 +98,13 @@ namespace cylaria.ImageGalery
 				String imgname=ImageLib.GetFileName(files[i].FullName,'\\');
 				if (ImageLib.IsImage(imgname))
 				{
-					String imgpath=related_path + imgname;
+					String imgpath=related_path + "/" + imgname;
 					imgpath=ResolveUrl(imgpath);
 					String jsScript="javascript:doSelect('"+imgpath+"');";
 					String del_url_div="ImageGalery.aspx?action=ImageFileDel&id="+imgpath;
 					// add new <img> node
 					XmlElement node = doc.CreateElement("img");
-					CommonFunction.AddNode (doc, node, "imgname", files[i].ToString());
+					CommonFunction.AddNode (doc, node, "imgname", imgname);
 					
 					CommonFunction.AddNode (doc, node, "imgpath", imgpath);
 					CommonFunction.AddNode (doc, node, "js",jsScript);
