@@ -1,2 +1,2 @@
-<%@ Control Language="C#" Inherits="cylaria.Admin.admindesktop" %>
+<%@ Control Language="C#" AutoEventWireup="false" Inherits="cylaria.Admin.admindesktop" %>
 <asp:PlaceHolder id="placePortlet" runat="server" />
