@@ -223,7 +223,7 @@ namespace cylaria.Core
 
         /// <summary>
         /// Clears IsHome on every page of the site, then sets it on the named page, so at most one
-        /// page per site stays marked when names are unique.
+        /// page per site stays marked.
         /// </summary>
         public void SetHomePage(string deskID, string sitename)
         {
@@ -235,10 +235,8 @@ namespace cylaria.Core
          DataParameter pram = new DataParameter("@SiteName",sitename);
          trans.Execute(sql,pram);
 
-         // This match is by DesktopName alone, so a page with the same name in another site is
-         // also marked home.
-         sql="UPDATE SYS_Desktop SET IsHome=1 WHERE DesktopName=@DesktopName";
-         DataParameter pram2 = new DataParameter("@DesktopName",deskID);
+         sql="UPDATE SYS_Desktop SET IsHome=1 WHERE DesktopName=@DesktopName AND SiteName=@SiteName";
+         DataParameter[] pram2 = { new DataParameter("@DesktopName",deskID), new DataParameter("@SiteName",sitename) };
          trans.Execute(sql,pram2);
 
          trans.Commit();

@@ -73,8 +73,7 @@ namespace cylaria.Module
 
         public int CountPage()
         {
-            string siteName = (PortalUtils.SiteName ?? "").Replace("'", "''");
-            string sql = "SELECT Count(ID) FROM SYS_Desktop where SiteName='" + siteName + "'";
+            string sql = "SELECT Count(ID) FROM SYS_Desktop";
             Object count = DataFactory.ExecuteScalar(sql);
             if (count != null)
             {

@@ -1,6 +1,7 @@
 <?xml version="1.0" encoding="utf-8"?>
 <!-- The desktops that desktop_list.LoadList writes: desktop_list/desktop. -->
 <xsl:stylesheet version="1.0" xmlns:xsl="http://www.w3.org/1999/XSL/Transform">
+  <xsl:output method="html" omit-xml-declaration="yes" />
   <xsl:template match="/desktop_list">
     <table class="list">
       <tr><th>Desktop</th><th>Site</th><th>Title</th><th>Description</th><th>Home</th><th>Order</th><th></th></tr>
