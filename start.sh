@@ -9,7 +9,7 @@ DATA=$(realpath -m "${1:-data}")
 HTTP_PORT=${HTTP_PORT:-8080} SQL_PORT=${SQL_PORT:-14330} SMTP_PORT=${SMTP_PORT:-2525} FCGI_PORT=${FCGI_PORT:-9000}
 SQLSERVER=stubs/SqlServer/bin/Debug/net48/SqlServer.exe
 [ -f web/bin/cylaria.Control.dll ] && [ -f $SQLSERVER ] || dotnet build cylaria.sln
-mkdir -p "$DATA/site" "$DATA/mail" "$DATA/nginx-tmp"
+mkdir -p "$DATA/site" "$DATA/nginx-tmp"
 cp -ru web/. "$DATA/site/"
 sed "s/127.0.0.1,14330/127.0.0.1,$SQL_PORT/; s/\"2525\"/\"$SMTP_PORT\"/" web/web.config > "$DATA/site/web.config"
 sed "s#@DATA@#$DATA#g; s/@HTTP_PORT@/$HTTP_PORT/; s/@FCGI_PORT@/$FCGI_PORT/" nginx.conf > "$DATA/nginx.conf"
