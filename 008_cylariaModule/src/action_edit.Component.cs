@@ -60,7 +60,7 @@ namespace cylaria.Module
         }
         private void BindControls()
         {
-            string baseFolder = Server.MapPath(UrlProvider.RootFolder);
+            string baseFolder = Server.MapPath(UrlProvider.RootFolder).TrimEnd('/', '\\');
 
             string controlPath = Server.MapPath(UrlProvider.RootFolder + "/Desktops");
 

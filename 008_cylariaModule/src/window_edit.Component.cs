@@ -52,6 +52,7 @@ namespace cylaria.Module
                     , new DataParameter ("@id",winID)};
 
                 DataFactory.Execute(sqlCmd, parameters);
+                DataCache.ResetPrefix(PortalUtils.PortletListCacheKey(PortalUtils.GetDesktopIDByWindowID(winID)));
 
                 btnCancel_Click(null,new EventArgs());
             }

@@ -113,7 +113,7 @@ namespace cylaria.Module
             DataTable dt = DataFactory.SelectTable(strSQL, dp);
             if (dt.Rows.Count > 0)
             {
-                int desktopID=PortalUtils.CurrentDesktopID;
+                int desktopID=Convert.ToInt32(dt.Rows[0]["DesktopID"]);
                 WindowInfo w= new WindowInfo();
                 w.ActionID=Convert.ToInt32(dt.Rows[0]["ActionID"]);
                 w.DesktopID=desktopID;

@@ -1,6 +1,7 @@
 <?xml version="1.0" encoding="utf-8"?>
 <!-- The module list that module_list writes: module_list/module (link, edit_link, ModuleID, Name, Description, odd). -->
 <xsl:stylesheet version="1.0" xmlns:xsl="http://www.w3.org/1999/XSL/Transform">
+  <xsl:output method="html" omit-xml-declaration="yes" />
   <xsl:template match="/module_list">
     <table class="module_list">
       <tr><th>ModuleID</th><th>Name</th><th>Description</th><th></th></tr>

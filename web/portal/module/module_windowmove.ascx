@@ -1,0 +1,1 @@
+<%@ Control Language="C#" Inherits="cylaria.Module.window_move" %>
