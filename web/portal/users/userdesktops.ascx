@@ -1,2 +1,2 @@
-<%@ Control Language="C#" Inherits="cylaria.Authentication.userdesktops" %>
+<%@ Control Language="C#" AutoEventWireup="false" Inherits="cylaria.Authentication.userdesktops" %>
 <asp:PlaceHolder id="placePortlet" runat="server" />
