@@ -37,6 +37,7 @@ namespace cylaria.Tests
         {
             Browser b = site.SignedIn(SiteFixture.Admin, "wrong");
             Assert.Contains("Wrong user name or password.", b.Html);
+            Assert.Equal(1, b.Html.Split(new[] { "<h3>Sign in</h3>" }, System.StringSplitOptions.None).Length - 1);
             Assert.Contains("Wrong user name or password.", site.SignedIn("nobody", SiteFixture.AdminPassword).Html);
             Assert.DoesNotContain("Sign out", b.Get("/"));
         }
