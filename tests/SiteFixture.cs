@@ -42,7 +42,7 @@ namespace cylaria.Tests
             for (int i = 0; ; i++)
             {
                 try { if (b.Get("/setup.aspx").Contains("txtUserAdmin")) break; }
-                catch (HttpRequestException) { if (i > 120) throw; }
+                catch (AggregateException) { if (i > 120) throw; }
                 Thread.Sleep(1000);
             }
             Dictionary<string, string> form = new Dictionary<string, string> {
