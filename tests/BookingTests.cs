@@ -1,0 +1,188 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Net.Http;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace cylaria.Tests
+{
+    /// <summary>
+    /// Booking module: imported from setup/Booking.xml, its room, tour and flight windows added to a desktop
+    /// "Bookings", the bookings mailed to the module's mailto. The captcha is read from its image as a person
+    /// reads it: each candidate is drawn as ImageCodeConfirm draws its code and the closest is kept.
+    /// </summary>
+    [Collection("site")]
+    public class BookingTests
+    {
+        private const string Desk = "/Bookings/default.aspx", MailTo = "bookings@example.com";
+        private static bool ready;
+        private readonly SiteFixture site;
+
+        public BookingTests(SiteFixture site)
+        {
+            this.site = site;
+            if (ready) return;
+            Browser a = site.SignedIn();
+            a.Get("/module/list/admin.aspx");
+            a.Submit("btnImport", F("ddlDefinions", Regex.Match(a.Html, "value=\"([^\"]*Booking\\.xml)\"").Groups[1].Value));
+            a.Get("/desktop/edit/admin.aspx");
+            a.Submit("btnSave", F("txtDesktopName", "Bookings", "txtTitle", "Bookings", "txtOrderIndex", "1", "ddlPath", "default.ascx"));
+            foreach (string action in new[] { "room", "tour", "flight" })
+            {
+                a.Get(Desk);
+                a.Html = Regex.Replace(a.Html, "<select[^>]*>\\s*</select>", ""); // a browser posts no empty list
+                a.PostBack("ddlModule", F("ddlModule", "Booking"));
+                a.Submit("btnAdd", F("ddlAction", Regex.Match(a.Html, "value=\"(\\d+)\">booking - " + action + "<").Groups[1].Value, "ddlPanel", "CenterPanel"));
+            }
+            Assert.Equal(Desk, new Uri(Save(a, 0, MailTo)).AbsolutePath);
+            ready = true;
+        }
+
+        private static Dictionary<string, string> F(params string[] kv)
+        {
+            Dictionary<string, string> d = new Dictionary<string, string>();
+            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
+            return d;
+        }
+
+        /// <summary>Opens the setting screen of the n-th booking window and saves mailto; gives the page reached.</summary>
+        private string Save(Browser a, int n, string mailTo)
+        {
+            a.Get(Regex.Matches(a.Get(Desk), "href=\"(/module/windowsetting/[^\"]*)\"")[n].Groups[1].Value);
+            a.Submit("btnSave", F("txtMailTo", mailTo));
+            return a.Url;
+        }
+
+        private static Bitmap Draw(string s)
+        {
+            Bitmap b = new Bitmap(200, 60);
+            using (Graphics g = Graphics.FromImage(b))
+                g.DrawString(s, new Font("Arial", 18, FontStyle.Bold), Brushes.Crimson, new PointF(20, 10));
+            return b;
+        }
+
+        /// <summary>Fetches the captcha image in the browser's session and reads its code.</summary>
+        private string ReadCode(Browser b)
+        {
+            HttpClient client = (HttpClient)typeof(Browser).GetField("client", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(b);
+            HttpResponseMessage r = client.GetAsync(site.BaseUrl + "/ImageCodeConfirm.aspx").Result;
+            Assert.Equal("image/jpeg", r.Content.Headers.ContentType.MediaType);
+            Bitmap img = new Bitmap(r.Content.ReadAsStreamAsync().Result);
+            Assert.Equal(new Size(200, 60), img.Size);
+            string code = "";
+            for (int k = 0; k < 4; k++)
+            {
+                long best = long.MaxValue; char pick = '?';
+                foreach (char c in "0123456789ABCDEF")
+                {
+                    long d = 0;
+                    using (Bitmap cand = Draw(code + c))
+                        for (int x = 0; x < 200; x++) for (int y = 0; y < 60; y++) d += Math.Abs(cand.GetPixel(x, y).R - img.GetPixel(x, y).R);
+                    if (d < best) { best = d; pick = c; }
+                }
+                code += pick;
+            }
+            return code;
+        }
+
+        /// <summary>A visitor fills the form holding the control "key" and clicks "button"; gives the browser and the new mail.</summary>
+        private Browser Book(string key, string button, Dictionary<string, string> fields, out string[] mails, Browser b = null)
+        {
+            b = b ?? new Browser(site);
+            b.Get(Desk);
+            string prefix = b.Name(key).Substring(0, b.Name(key).Length - key.Length);
+            string code = ReadCode(b).ToLower();
+            Dictionary<string, string> form = new Dictionary<string, string> { { prefix + "txtCodeConfirm", code } };
+            foreach (KeyValuePair<string, string> p in fields) form[prefix + p.Key] = p.Value;
+            int before = site.Mails().Length;
+            b.Submit(prefix + button, form);
+            mails = site.Mails().Skip(before).ToArray();
+            return b;
+        }
+
+        private void AssertBooked(Browser b, string[] mails, string subject, params string[] values)
+        {
+            Assert.Equal("/booking/message/admin.aspx", new Uri(b.Url).AbsolutePath);
+            Assert.Single(mails);
+            Assert.Contains("To: <" + MailTo + ">", mails[0]);
+            Assert.Contains("Subject: " + subject, mails[0]);
+            foreach (string v in values)
+            {
+                Assert.Contains(v, mails[0]);
+                Assert.Contains(v, b.Html);
+            }
+        }
+
+        [Fact]
+        public void RoomBookingMailsTheFormAndShowsIt()
+        {
+            Browser b = Book("ddlRoom", "btnSubmit", F("txtSalutation", "Mr", "txtFullName", "Jo <Doe>", "txtPhone", "555-1", "txtFax", "555-2",
+                "txtEmail", "jo@example.com", "txtAddress", "1 Long Road", "txtCity", "Hue", "txtCountry", "Vietnam", "ddlRoom", "Suite",
+                "ddlDayAr", "20", "ddlMonthAr", "12", "ddlYearAr", "2026", "txtInfomation", "late\narrival"), out string[] mails);
+            AssertBooked(b, mails, "Room booking by", "<td>Mr</td>", "<td>Jo &lt;Doe&gt;</td>", "<td>555-1</td>", "<td>555-2</td>",
+                "<td>jo@example.com</td>", "<td>1 Long Road</td>", "<td>Hue</td>", "<td>Vietnam</td>", "<td>Suite</td>", "late<br>arrival");
+        }
+
+        [Fact]
+        public void TourBookingMailsTheFormAndShowsIt()
+        {
+            Browser b = Book("radGuestType", "btnSubmit", F("txtGuestName", "Ann", "radGuestType", "Family", "txtCity", "Hoi An",
+                "txtCountry", "Vietnam", "txtEmail", "ann@example.com", "txtAdult", "2", "txtChild", "3", "txtDetail", "Two days"), out string[] mails);
+            AssertBooked(b, mails, "Tour booking at", "<td>Ann</td>", "<td>Family</td>", "<td>Hoi An</td>", "<td>Vietnam</td>",
+                "<td>ann@example.com</td>", "<td>2</td>", "<td>3</td>", "<td>Two days</td>");
+        }
+
+        [Fact]
+        public void FlightBookingMailsTheFormAndShowsIt()
+        {
+            Browser b = Book("btnBook", "btnBook", F("ddlFrom", "Hue", "ddlTo", "Vinh", "txtDeparture", "20/12/2026",
+                "txtReturn", "24/12/2026", "ddlTravelers", "3"), out string[] mails);
+            AssertBooked(b, mails, "Flight booking by", "<td>Hue</td>", "<td>Vinh</td>", "<td>20/12/2026</td>",
+                "<td>24/12/2026</td>", "<td>3</td>");
+        }
+
+        [Fact]
+        public void SettingIsTheModulesMailToShownInEveryWindowsScreen()
+        {
+            Browser a = site.SignedIn();
+            Assert.Equal(Desk, new Uri(Save(a, 1, "desk@example.com")).AbsolutePath);
+            a.Get(Regex.Matches(a.Get(Desk), "href=\"(/module/windowsetting/[^\"]*)\"")[2].Groups[1].Value);
+            Assert.Matches("value=\"desk@example.com\"[^>]*txtMailTo", a.Html);
+            Save(a, 0, MailTo);
+        }
+
+        [Fact]
+        public void CaptchaImageHoldsTheSessionsNewestCode()
+        {
+            Browser b = new Browser(site);
+            string old = ReadCode(b);
+            Book("btnBook", "btnBook", F("txtCodeConfirm", old), out string[] mails, b);
+            Assert.Contains("The text you have enter is not corrected!", b.Html);
+            Assert.Empty(mails);
+        }
+
+        [Fact]
+        public void WrongCodeBlankFieldOrImpossibleDateShowsMessageAndMailsNothing()
+        {
+            string jo = "Jo", at = "jo@example.com";
+            Dictionary<string, string>[] forms = { F("txtFullName", jo, "txtEmail", at, "txtCodeConfirm", "XXXX"), F("txtFullName", jo, "txtEmail", " "),
+                F("txtFullName", "", "txtEmail", at), F("txtFullName", jo, "txtEmail", at, "ddlDayAr", "31", "ddlMonthAr", "2"),
+                F("txtFullName", jo, "txtEmail", at, "ddlDayDep", "31", "ddlMonthDep", "4") };
+            string[] messages = { "The text you have enter is not corrected!", "Email canot leave blank!", "Full Name canot leave blank!",
+                "Arrived date is not corrected", "Departed date is not corrected" };
+            string[] mails;
+            for (int i = 0; i < forms.Length; i++)
+            {
+                Assert.Contains(messages[i], Book("ddlRoom", "btnSubmit", forms[i], out mails).Html);
+                Assert.Empty(mails);
+            }
+            Assert.Contains("Detail canot leave blank!", Book("radGuestType", "btnSubmit", F("txtGuestName", "Ann", "txtEmail", "a@b.c"), out mails).Html);
+            Assert.Empty(mails);
+            Assert.Contains("Departure canot leave blank!", Book("btnBook", "btnBook", F("txtDeparture", " "), out mails).Html);
+            Assert.Empty(mails);
+        }
+    }
+}
