@@ -38,23 +38,31 @@ namespace cylaria.Tests
             psi.EnvironmentVariables["FCGI_PORT"] = FreePort().ToString();
             process = Process.Start(psi);
 
-            Browser b = new Browser(this);
-            for (int i = 0; ; i++)
+            try
             {
-                try { if (b.Get("/setup.aspx").Contains("txtUserAdmin")) break; }
-                catch (AggregateException) { if (i > 120) throw; }
-                Thread.Sleep(1000);
+                Browser b = new Browser(this);
+                for (int i = 0; ; i++)
+                {
+                    try { if (b.Get("/setup.aspx").Contains("txtUserAdmin")) break; }
+                    catch (AggregateException) { if (i > 120) throw; }
+                    Thread.Sleep(1000);
+                }
+                Dictionary<string, string> form = new Dictionary<string, string> {
+                    { "txtTitle", "Test portal" }, { "txtDescription", "A portal under test" },
+                    { "txtUserAdmin", "bad name!" }, { "txtPassword", AdminPassword }, { "txtConfirm", AdminPassword },
+                    { "txtFullName", "The Admin" }, { "txtEmail", "admin@example.com" } };
+                SetupBadName = b.Submit("btnSetup", form);
+                form["txtUserAdmin"] = Admin;
+                form["txtConfirm"] = "other";
+                SetupMismatch = b.Submit("btnSetup", form);
+                form["txtConfirm"] = AdminPassword;
+                SetupDone = b.Submit("btnSetup", form);
             }
-            Dictionary<string, string> form = new Dictionary<string, string> {
-                { "txtTitle", "Test portal" }, { "txtDescription", "A portal under test" },
-                { "txtUserAdmin", "bad name!" }, { "txtPassword", AdminPassword }, { "txtConfirm", AdminPassword },
-                { "txtFullName", "The Admin" }, { "txtEmail", "admin@example.com" } };
-            SetupBadName = b.Submit("btnSetup", form);
-            form["txtUserAdmin"] = Admin;
-            form["txtConfirm"] = "other";
-            SetupMismatch = b.Submit("btnSetup", form);
-            form["txtConfirm"] = AdminPassword;
-            SetupDone = b.Submit("btnSetup", form);
+            catch
+            {
+                Dispose();
+                throw;
+            }
         }
 
         public Browser SignedIn(string user = Admin, string password = AdminPassword)
