@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Net.Http;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -33,7 +32,6 @@ namespace cylaria.Tests
             foreach (string action in new[] { "room", "tour", "flight" })
             {
                 a.Get(Desk);
-                a.Html = Regex.Replace(a.Html, "<select[^>]*>\\s*</select>", ""); // a browser posts no empty list
                 a.PostBack("ddlModule", F("ddlModule", "Booking"));
                 a.Submit("btnAdd", F("ddlAction", Regex.Match(a.Html, "value=\"(\\d+)\">booking - " + action + "<").Groups[1].Value, "ddlPanel", "CenterPanel"));
             }
@@ -67,8 +65,7 @@ namespace cylaria.Tests
         /// <summary>Fetches the captcha image in the browser's session and reads its code.</summary>
         private string ReadCode(Browser b)
         {
-            HttpClient client = (HttpClient)typeof(Browser).GetField("client", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(b);
-            HttpResponseMessage r = client.GetAsync(site.BaseUrl + "/ImageCodeConfirm.aspx").Result;
+            HttpResponseMessage r = b.Fetch("/ImageCodeConfirm.aspx");
             Assert.Equal("image/jpeg", r.Content.Headers.ContentType.MediaType);
             Bitmap img = new Bitmap(r.Content.ReadAsStreamAsync().Result);
             Assert.Equal(new Size(200, 60), img.Size);

@@ -124,6 +124,12 @@ namespace cylaria.Tests
             return Read(client.GetAsync(site.BaseUrl + path).Result);
         }
 
+        /// <summary>Fetches a resource (an image, say) in this browser's session, leaving the page as it is.</summary>
+        public HttpResponseMessage Fetch(string path)
+        {
+            return client.GetAsync(site.BaseUrl + path).Result;
+        }
+
         /// <summary>Posts the current page's form as a click on the button with that ID.</summary>
         public string Submit(string button, Dictionary<string, string> fields = null)
         {
@@ -196,7 +202,7 @@ namespace cylaria.Tests
             {
                 Match opt = Regex.Match(m.Groups[2].Value, "<option[^>]*selected[^>]*value=\"([^\"]*)\"");
                 if (!opt.Success) opt = Regex.Match(m.Groups[2].Value, "<option[^>]*value=\"([^\"]*)\"");
-                values[Attr(m.Groups[1].Value, "name")] = opt.Success ? WebUtility.HtmlDecode(opt.Groups[1].Value) : "";
+                if (opt.Success) values[Attr(m.Groups[1].Value, "name")] = WebUtility.HtmlDecode(opt.Groups[1].Value);
             }
             if (given != null)
                 foreach (KeyValuePair<string, string> p in given) values[Name(p.Key)] = p.Value;
