@@ -63,16 +63,10 @@ namespace cylaria.Tests
             return b;
         }
 
-        private static void NoEmptyList(Browser b)
-        {
-            b.Html = Regex.Replace(b.Html, "<select[^>]*>\\s*</select>", ""); // a browser posts no empty list
-        }
-
         /// <summary>Adds a DocumentHtml window through the desktop's admin panel.</summary>
         private static string Add(Browser b, string desk, string panel)
         {
             b.Get("/" + desk + "/default.aspx");
-            NoEmptyList(b);
             b.PostBack("ddlModule", F("ddlModule", "DocumentHtml"));
             b.Submit("btnAdd", F("ddlAction", Regex.Match(b.Html, "value=\"(\\d+)\">DocumentHtml - DocumentHtml<").Groups[1].Value, "ddlPanel", panel));
             return Layout(b.Html);
@@ -169,7 +163,6 @@ namespace cylaria.Tests
             Browser b = Desktop("pat");
             Assert.Matches("ddlPanel\">\\s*<option value=\"LeftPanel\">\\w+</option>\\s*<option value=\"CenterPanel\">\\w+</option>\\s*<option value=\"RightPanel\">", b.Get("/pat/default.aspx"));
             Assert.Matches("^L: C: R:\\d+,$", Add(b, "pat", "RightPanel"));
-            NoEmptyList(b);
             b.Submit("btnAdmin");
             Assert.EndsWith("/admin/functions/admin.aspx", b.Url);
             Assert.DoesNotContain("ddlModule", new Browser(site).Get("/pat/default.aspx"));
