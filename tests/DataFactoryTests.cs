@@ -4,8 +4,6 @@ using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Web;
 using cylaria.Core;
 using Xunit;
@@ -27,10 +25,7 @@ namespace cylaria.Tests
             string root = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "cylaria.sln"))) root = Path.GetDirectoryName(root);
             Directory.CreateDirectory(dataDir);
-            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
+            int port = SiteFixture.FreePort();
             string exe = Path.Combine(root, "stubs/SqlServer/bin/Debug/net48/SqlServer.exe");
             process = Process.Start(new ProcessStartInfo("mono", exe + " " + port + " " + Path.Combine(dataDir, "portal.db"))
                 { UseShellExecute = false, RedirectStandardOutput = true });

@@ -83,13 +83,25 @@ namespace cylaria.Tests
             return Array.ConvertAll(files, f => File.ReadAllText(f.FullName));
         }
 
-        private static int FreePort()
+        /// <summary>
+        /// A free port below the ephemeral range, so that no outgoing connection takes it before its
+        /// server listens on it.
+        /// </summary>
+        public static int FreePort()
         {
-            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
+            Random random = new Random(Guid.NewGuid().GetHashCode());
+            while (true)
+            {
+                int port = random.Next(10000, 32000);
+                try
+                {
+                    TcpListener l = new TcpListener(IPAddress.Loopback, port);
+                    l.Start();
+                    l.Stop();
+                    return port;
+                }
+                catch (SocketException) { }
+            }
         }
 
         public void Dispose()
