@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Xunit;
+using static cylaria.Tests.Browser;
 
 namespace cylaria.Tests
 {
@@ -13,13 +14,6 @@ namespace cylaria.Tests
         public AdminToolsTests(SiteFixture site)
         {
             this.site = site;
-        }
-
-        private static Dictionary<string, string> F(params string[] kv)
-        {
-            Dictionary<string, string> d = new Dictionary<string, string>();
-            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-            return d;
         }
 
         [Fact]
@@ -51,13 +45,13 @@ namespace cylaria.Tests
             Browser b = site.SignedIn();
             Assert.Contains("<option value=\"USR_Users\">", b.Get("/admin/sql/admin.aspx"));
             Assert.Contains("<td>SYS_Desktop</td>", b.Submit("btnTree"));
-            string cols = b.Submit("btnTable", F("ddlTablename", "USR_Users"));
+            string cols = b.Submit("btnTable", Form("ddlTablename", "USR_Users"));
             Assert.Contains("<td>RegistedDate</td><td>datetime</td>", cols);
-            string sel = b.Submit("btnRun", F("txtQuery", "SELECT UserName FROM USR_Users WHERE UserName = 'admin'"));
+            string sel = b.Submit("btnRun", Form("txtQuery", "SELECT UserName FROM USR_Users WHERE UserName = 'admin'"));
             Assert.Contains("<td>admin</td>", sel);
             Assert.Contains("lblMessage\">1</span>", sel);
-            Assert.Contains("lblMessage\">1</span>", b.Submit("btnRun", F("txtQuery", "UPDATE USR_Users SET Fullname = Fullname WHERE UserName = 'admin'")));
-            Assert.StartsWith("near \"SELEC\": syntax error", b.Submit("btnRun", F("txtQuery", "SELEC nothing")));
+            Assert.Contains("lblMessage\">1</span>", b.Submit("btnRun", Form("txtQuery", "UPDATE USR_Users SET Fullname = Fullname WHERE UserName = 'admin'")));
+            Assert.StartsWith("near \"SELEC\": syntax error", b.Submit("btnRun", Form("txtQuery", "SELEC nothing")));
         }
 
         [Fact]
@@ -67,8 +61,8 @@ namespace cylaria.Tests
             Browser b = site.SignedIn();
             string html = b.Get("/admin/log/admin.aspx");
             int today = (DateTime.Today - new DateTime(2000, 1, 1)).Days;
-            html = b.PostBack(Regex.Match(html, "__doPostBack\\('([^']*cldFrom)'").Groups[1].Value, F("__EVENTARGUMENT", (today - 1).ToString()));
-            b.PostBack(Regex.Match(html, "__doPostBack\\('([^']*cldTo)'").Groups[1].Value, F("__EVENTARGUMENT", today.ToString()));
+            html = b.PostBack(Regex.Match(html, "__doPostBack\\('([^']*cldFrom)'").Groups[1].Value, Form("__EVENTARGUMENT", (today - 1).ToString()));
+            b.PostBack(Regex.Match(html, "__doPostBack\\('([^']*cldTo)'").Groups[1].Value, Form("__EVENTARGUMENT", today.ToString()));
             html = Regex.Replace(b.Submit("btnRun"), "\\s+", "");
             Assert.Contains("<tr><td>" + DateTime.Today.AddDays(-1).ToString("dd-MM") + "</td><td>0</td><td>0</td></tr>", html);
             Match m = Regex.Match(html, "<trclass=\"odd\"><td>" + DateTime.Today.ToString("dd-MM") + "</td><td>(\\d+)</td><td>(\\d+)</td>");
@@ -80,7 +74,7 @@ namespace cylaria.Tests
         {
             Browser b = site.SignedIn();
             b.Get("/admin/sendemail/admin.aspx");
-            b.Submit("btnSend", F("txtTo", "reader@example.com", "txtSubject", "Admin notice", "txtContent", "Line one\n[b]bold[/b]"));
+            b.Submit("btnSend", Form("txtTo", "reader@example.com", "txtSubject", "Admin notice", "txtContent", "Line one\n[b]bold[/b]"));
             string mail = Array.Find(site.Mails(), x => x.Contains("Subject: Admin notice"));
             Assert.NotNull(mail);
             Assert.Contains("To: <reader@example.com>", mail);
@@ -93,12 +87,12 @@ namespace cylaria.Tests
         {
             Browser b = site.SignedIn();
             b.Get("/admin/sql/admin.aspx");
-            b.Submit("btnRun", F("txtQuery", "INSERT INTO SYS_Desktop (DesktopName, SiteName, IsHome, OrderIndex) VALUES ('Moving', 'oldsite.test', 0, 1)"));
+            b.Submit("btnRun", Form("txtQuery", "INSERT INTO SYS_Desktop (DesktopName, SiteName, IsHome, OrderIndex) VALUES ('Moving', 'oldsite.test', 0, 1)"));
             b.Get("/admin/migration/admin.aspx");
-            string done = b.Submit("btnRun", F("ddlTable", "SYS_Desktop", "txtFromSite", "oldsite.test", "txtToSite", "newsite.test"));
+            string done = b.Submit("btnRun", Form("ddlTable", "SYS_Desktop", "txtFromSite", "oldsite.test", "txtToSite", "newsite.test"));
             Assert.Contains("alert('thanh cong!')", done);
             b.Get("/admin/sql/admin.aspx");
-            string rows = b.Submit("btnRun", F("txtQuery", "SELECT SiteName FROM SYS_Desktop WHERE DesktopName = 'Moving'"));
+            string rows = b.Submit("btnRun", Form("txtQuery", "SELECT SiteName FROM SYS_Desktop WHERE DesktopName = 'Moving'"));
             Assert.Contains("<td>newsite.test</td>", rows);
             Assert.DoesNotContain("<td>oldsite.test</td>", rows);
         }

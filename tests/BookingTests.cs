@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using Xunit;
+using static cylaria.Tests.Browser;
 
 namespace cylaria.Tests
 {
@@ -26,31 +27,24 @@ namespace cylaria.Tests
             if (ready) return;
             Browser a = site.SignedIn();
             a.Get("/module/list/admin.aspx");
-            a.Submit("btnImport", F("ddlDefinions", Regex.Match(a.Html, "value=\"([^\"]*Booking\\.xml)\"").Groups[1].Value));
+            a.Submit("btnImport", Form("ddlDefinions", Regex.Match(a.Html, "value=\"([^\"]*Booking\\.xml)\"").Groups[1].Value));
             a.Get("/desktop/edit/admin.aspx");
-            a.Submit("btnSave", F("txtDesktopName", "Bookings", "txtTitle", "Bookings", "txtOrderIndex", "1", "ddlPath", "default.ascx"));
+            a.Submit("btnSave", Form("txtDesktopName", "Bookings", "txtTitle", "Bookings", "txtOrderIndex", "1", "ddlPath", "default.ascx"));
             foreach (string action in new[] { "room", "tour", "flight" })
             {
                 a.Get(Desk);
-                a.PostBack("ddlModule", F("ddlModule", "Booking"));
-                a.Submit("btnAdd", F("ddlAction", Regex.Match(a.Html, "value=\"(\\d+)\">booking - " + action + "<").Groups[1].Value, "ddlPanel", "CenterPanel"));
+                a.PostBack("ddlModule", Form("ddlModule", "Booking"));
+                a.Submit("btnAdd", Form("ddlAction", Regex.Match(a.Html, "value=\"(\\d+)\">booking - " + action + "<").Groups[1].Value, "ddlPanel", "CenterPanel"));
             }
             Assert.Equal(Desk, new Uri(Save(a, 0, MailTo)).AbsolutePath);
             ready = true;
-        }
-
-        private static Dictionary<string, string> F(params string[] kv)
-        {
-            Dictionary<string, string> d = new Dictionary<string, string>();
-            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-            return d;
         }
 
         /// <summary>Opens the setting screen of the n-th booking window and saves mailto; gives the page reached.</summary>
         private string Save(Browser a, int n, string mailTo)
         {
             a.Get(Regex.Matches(a.Get(Desk), "href=\"(/module/windowsetting/[^\"]*)\"")[n].Groups[1].Value);
-            a.Submit("btnSave", F("txtMailTo", mailTo));
+            a.Submit("btnSave", Form("txtMailTo", mailTo));
             return a.Url;
         }
 
@@ -116,7 +110,7 @@ namespace cylaria.Tests
         [Fact]
         public void RoomBookingMailsTheFormAndShowsIt()
         {
-            Browser b = Book("ddlRoom", "btnSubmit", F("txtSalutation", "Mr", "txtFullName", "Jo <Doe>", "txtPhone", "555-1", "txtFax", "555-2",
+            Browser b = Book("ddlRoom", "btnSubmit", Form("txtSalutation", "Mr", "txtFullName", "Jo <Doe>", "txtPhone", "555-1", "txtFax", "555-2",
                 "txtEmail", "jo@example.com", "txtAddress", "1 Long Road", "txtCity", "Hue", "txtCountry", "Vietnam", "ddlRoom", "Suite",
                 "ddlDayAr", "20", "ddlMonthAr", "12", "ddlYearAr", "2026", "txtInfomation", "late\narrival"), out string[] mails);
             AssertBooked(b, mails, "Room booking by", "<td>Mr</td>", "<td>Jo &lt;Doe&gt;</td>", "<td>555-1</td>", "<td>555-2</td>",
@@ -126,7 +120,7 @@ namespace cylaria.Tests
         [Fact]
         public void TourBookingMailsTheFormAndShowsIt()
         {
-            Browser b = Book("radGuestType", "btnSubmit", F("txtGuestName", "Ann", "radGuestType", "Family", "txtCity", "Hoi An",
+            Browser b = Book("radGuestType", "btnSubmit", Form("txtGuestName", "Ann", "radGuestType", "Family", "txtCity", "Hoi An",
                 "txtCountry", "Vietnam", "txtEmail", "ann@example.com", "txtAdult", "2", "txtChild", "3", "txtDetail", "Two days"), out string[] mails);
             AssertBooked(b, mails, "Tour booking at", "<td>Ann</td>", "<td>Family</td>", "<td>Hoi An</td>", "<td>Vietnam</td>",
                 "<td>ann@example.com</td>", "<td>2</td>", "<td>3</td>", "<td>Two days</td>");
@@ -135,7 +129,7 @@ namespace cylaria.Tests
         [Fact]
         public void FlightBookingMailsTheFormAndShowsIt()
         {
-            Browser b = Book("btnBook", "btnBook", F("ddlFrom", "Hue", "ddlTo", "Vinh", "txtDeparture", "20/12/2026",
+            Browser b = Book("btnBook", "btnBook", Form("ddlFrom", "Hue", "ddlTo", "Vinh", "txtDeparture", "20/12/2026",
                 "txtReturn", "24/12/2026", "ddlTravelers", "3"), out string[] mails);
             AssertBooked(b, mails, "Flight booking by", "<td>Hue</td>", "<td>Vinh</td>", "<td>20/12/2026</td>",
                 "<td>24/12/2026</td>", "<td>3</td>");
@@ -156,7 +150,7 @@ namespace cylaria.Tests
         {
             Browser b = new Browser(site);
             string old = ReadCode(b);
-            Book("btnBook", "btnBook", F("txtCodeConfirm", old), out string[] mails, b);
+            Book("btnBook", "btnBook", Form("txtCodeConfirm", old), out string[] mails, b);
             Assert.Contains("The text you have enter is not corrected!", b.Html);
             Assert.Empty(mails);
         }
@@ -165,9 +159,9 @@ namespace cylaria.Tests
         public void WrongCodeBlankFieldOrImpossibleDateShowsMessageAndMailsNothing()
         {
             string jo = "Jo", at = "jo@example.com";
-            Dictionary<string, string>[] forms = { F("txtFullName", jo, "txtEmail", at, "txtCodeConfirm", "XXXX"), F("txtFullName", jo, "txtEmail", " "),
-                F("txtFullName", "", "txtEmail", at), F("txtFullName", jo, "txtEmail", at, "ddlDayAr", "31", "ddlMonthAr", "2"),
-                F("txtFullName", jo, "txtEmail", at, "ddlDayDep", "31", "ddlMonthDep", "4") };
+            Dictionary<string, string>[] forms = { Form("txtFullName", jo, "txtEmail", at, "txtCodeConfirm", "XXXX"), Form("txtFullName", jo, "txtEmail", " "),
+                Form("txtFullName", "", "txtEmail", at), Form("txtFullName", jo, "txtEmail", at, "ddlDayAr", "31", "ddlMonthAr", "2"),
+                Form("txtFullName", jo, "txtEmail", at, "ddlDayDep", "31", "ddlMonthDep", "4") };
             string[] messages = { "The text you have enter is not corrected!", "Email canot leave blank!", "Full Name canot leave blank!",
                 "Arrived date is not corrected", "Departed date is not corrected" };
             string[] mails;
@@ -176,9 +170,9 @@ namespace cylaria.Tests
                 Assert.Contains(messages[i], Book("ddlRoom", "btnSubmit", forms[i], out mails).Html);
                 Assert.Empty(mails);
             }
-            Assert.Contains("Detail canot leave blank!", Book("radGuestType", "btnSubmit", F("txtGuestName", "Ann", "txtEmail", "a@b.c"), out mails).Html);
+            Assert.Contains("Detail canot leave blank!", Book("radGuestType", "btnSubmit", Form("txtGuestName", "Ann", "txtEmail", "a@b.c"), out mails).Html);
             Assert.Empty(mails);
-            Assert.Contains("Departure canot leave blank!", Book("btnBook", "btnBook", F("txtDeparture", " "), out mails).Html);
+            Assert.Contains("Departure canot leave blank!", Book("btnBook", "btnBook", Form("txtDeparture", " "), out mails).Html);
             Assert.Empty(mails);
         }
     }

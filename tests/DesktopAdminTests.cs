@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static cylaria.Tests.Browser;
 
 namespace cylaria.Tests
 {
@@ -16,18 +17,11 @@ namespace cylaria.Tests
             this.site = site;
         }
 
-        private static Dictionary<string, string> F(params string[] kv)
-        {
-            Dictionary<string, string> d = new Dictionary<string, string>();
-            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-            return d;
-        }
-
         /// <summary>Runs a statement in the SQL console; gives its grid's cells after the row count.</summary>
         private static string Sql(Browser b, string query)
         {
             b.Get("/admin/sql/admin.aspx");
-            string html = b.Submit("btnRun", F("txtQuery", query));
+            string html = b.Submit("btnRun", Form("txtQuery", query));
             Match m = Regex.Match(html, "lblMessage\">([^<]*)<");
             string cells = string.Join(",", Regex.Matches(html.Substring(m.Index), "<td>([^<]*)</td>")
                 .Cast<Match>().Select(c => c.Groups[1].Value).Skip(1));
@@ -37,13 +31,13 @@ namespace cylaria.Tests
         private static string NewDesktop(Browser b, params string[] fields)
         {
             b.Get("/desktop/edit/admin.aspx");
-            return b.Submit("btnSave", F(fields));
+            return b.Submit("btnSave", Form(fields));
         }
 
         private static void NewSite(Browser b, string name)
         {
             b.Get("/desktop/sitenew/admin.aspx");
-            b.Submit("btnSave", F("txtSiteName", name, "txtTitle", name + " title", "ddlSkin", "default"));
+            b.Submit("btnSave", Form("txtSiteName", name, "txtTitle", name + " title", "ddlSkin", "default"));
         }
 
         [Fact]
@@ -72,11 +66,11 @@ namespace cylaria.Tests
             Assert.Contains(">News</a>", b.Html);
             string id = Sql(b, "SELECT ID FROM SYS_Desktop WHERE DesktopName='News'").Split(':')[1];
             b.Get("/desktop/edit/" + id + "/admin.aspx");
-            b.Submit("btnSave", F("txtTitle", "Latest news", "chkIsHome", "on"));
+            b.Submit("btnSave", Form("txtTitle", "Latest news", "chkIsHome", "on"));
             Assert.Matches("<title>\\s*Latest news\\s*</title>", b.Get("/"));
             string home = Sql(b, "SELECT ID FROM SYS_Desktop WHERE DesktopName='Home' AND SiteName='127.0.0.1'").Split(':')[1];
             b.Get("/desktop/edit/" + home + "/admin.aspx");
-            b.Submit("btnSave", F("chkIsHome", "on"));
+            b.Submit("btnSave", Form("chkIsHome", "on"));
             Assert.Matches("<title>\\s*Test portal\\s*</title>", b.Get("/"));
             Sql(b, "INSERT INTO SYS_Window (DesktopID, PanelSide, ActionID, OrderIndex, Title, UseFrame, FramePath) VALUES (" + id + ", 'CenterPanel', 1, 1, 'w', 0, '')");
             b.Get("/desktop/edit/" + id + "/admin.aspx");
@@ -115,11 +109,11 @@ namespace cylaria.Tests
             Browser b = site.SignedIn();
             NewSite(b, "edit.test");
             b.Get("/desktop/siteedit/edit_test/admin.aspx");
-            b.Submit("btnSave", F("txtTitle", "Edited", "txtDescription", "Edited desc", "ddlSkin", ""));
+            b.Submit("btnSave", Form("txtTitle", "Edited", "txtDescription", "Edited desc", "ddlSkin", ""));
             Assert.Matches(">edit.test</a>\\s*</td>\\s*<td>Edited</td>\\s*<td>Edited desc</td>", b.Html);
             string html = b.Get("/desktop/siteedit/edit_test/admin.aspx");
             Assert.Contains("<option selected=\"selected\" value=\"\"></option>", html);
-            b.Submit("btnSave", F("ddlSkin", "default"));
+            b.Submit("btnSave", Form("ddlSkin", "default"));
             Assert.StartsWith("1:", Sql(b, "SELECT Skin FROM SYS_Site WHERE SiteName='edit.test' AND Skin='default'"));
             Sql(b, "INSERT INTO SYS_Window (DesktopID, PanelSide, ActionID, OrderIndex, Title, UseFrame, FramePath) SELECT ID, 'CenterPanel', 1, 1, 'w', 0, '' FROM SYS_Desktop WHERE SiteName='edit.test'");
             string desk = Sql(b, "SELECT ID FROM SYS_Desktop WHERE SiteName='edit.test'").Split(':')[1];

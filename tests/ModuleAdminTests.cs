@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static cylaria.Tests.Browser;
 
 namespace cylaria.Tests
 {
@@ -18,13 +19,6 @@ namespace cylaria.Tests
             this.site = site;
         }
 
-        private static Dictionary<string, string> F(params string[] kv)
-        {
-            Dictionary<string, string> d = new Dictionary<string, string>();
-            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
-            return d;
-        }
-
         private static string Flat(string html)
         {
             return Regex.Replace(html, ">\\s+<", "><");
@@ -33,33 +27,33 @@ namespace cylaria.Tests
         private static string Sql(Browser b, string query)
         {
             b.Get("/admin/sql/admin.aspx");
-            return Regex.Match(b.Submit("btnRun", F("txtQuery", query)), "<td>(\\d+)</td>").Groups[1].Value;
+            return Regex.Match(b.Submit("btnRun", Form("txtQuery", query)), "<td>(\\d+)</td>").Groups[1].Value;
         }
 
         private static void NewModule(Browser b, string id)
         {
             b.Get("/module/edit/admin.aspx");
-            b.Submit("btnSave", F("txtModuleID", id, "txtName", id, "txtDescription", id));
+            b.Submit("btnSave", Form("txtModuleID", id, "txtName", id, "txtDescription", id));
         }
 
         private static string NewDomain(Browser b, string module, string keyword)
         {
             b.Get(Regex.Match(b.Get("/module/view/" + module + "/admin.aspx"), "href=\"([^\"]*)\">New domain").Groups[1].Value);
-            b.Submit("btnSave", F("txtKeyword", keyword, "txtName", keyword));
+            b.Submit("btnSave", Form("txtKeyword", keyword, "txtName", keyword));
             return Regex.Match(b.Html, "domainedit/" + module + "/(\\d+)/admin.aspx\">" + keyword + "<").Groups[1].Value;
         }
 
         private static void NewAction(Browser b, string domain, string keyword)
         {
             b.Get("/module/actionedit/" + domain + "/admin.aspx");
-            b.Submit("btnSave", F("txtKeyword", keyword, "ddlControlPath", View, "chkIsView", "on"));
+            b.Submit("btnSave", Form("txtKeyword", keyword, "ddlControlPath", View, "chkIsView", "on"));
         }
 
         private Browser Desktop(string name)
         {
             Browser b = site.SignedIn();
             b.Get("/desktop/edit/admin.aspx");
-            b.Submit("btnSave", F("txtDesktopName", name, "txtTitle", name, "txtOrderIndex", "1", "ddlPath", "default.ascx"));
+            b.Submit("btnSave", Form("txtDesktopName", name, "txtTitle", name, "txtOrderIndex", "1", "ddlPath", "default.ascx"));
             return b;
         }
 
@@ -67,8 +61,8 @@ namespace cylaria.Tests
         private static string Add(Browser b, string desk, string panel)
         {
             b.Get("/" + desk + "/default.aspx");
-            b.PostBack("ddlModule", F("ddlModule", "DocumentHtml"));
-            b.Submit("btnAdd", F("ddlAction", Regex.Match(b.Html, "value=\"(\\d+)\">DocumentHtml - DocumentHtml<").Groups[1].Value, "ddlPanel", panel));
+            b.PostBack("ddlModule", Form("ddlModule", "DocumentHtml"));
+            b.Submit("btnAdd", Form("ddlAction", Regex.Match(b.Html, "value=\"(\\d+)\">DocumentHtml - DocumentHtml<").Groups[1].Value, "ddlPanel", panel));
             return Layout(b.Html);
         }
 
@@ -93,7 +87,7 @@ namespace cylaria.Tests
             NewModule(b, "mmt");
             Assert.Contains("<a href=\"/module/view/mmt/admin.aspx\">mmt</a>", b.Html);
             b.Get("/module/edit/mmt/admin.aspx");
-            b.Submit("btnSave", F("txtName", "Renamed", "txtDescription", "changed"));
+            b.Submit("btnSave", Form("txtName", "Renamed", "txtDescription", "changed"));
             Assert.Contains("<td>Renamed</td><td>changed</td>", Flat(b.Html));
             string domain = NewDomain(b, "mmt", "mmtd");
             NewAction(b, domain, "show");
@@ -103,7 +97,7 @@ namespace cylaria.Tests
             Assert.Equal("0", Sql(b, "SELECT (SELECT COUNT(*) FROM SYS_Domain WHERE ModuleID='mmt') + (SELECT COUNT(*) FROM SYS_Action WHERE DomainID="
                 + domain + ") + (SELECT COUNT(*) FROM SYS_ModSetting WHERE ModuleID='mmt')"));
             b.Get("/module/edit/admin.aspx");
-            Assert.Contains("ModuleID chi co the", b.Submit("btnSave", F("txtModuleID", "bad id")));
+            Assert.Contains("ModuleID chi co the", b.Submit("btnSave", Form("txtModuleID", "bad id")));
         }
 
         [Fact]
@@ -118,7 +112,7 @@ namespace cylaria.Tests
             Assert.Contains("<Keyword>mdfd</Keyword>", File.ReadAllText(Path.Combine(site.DataDir, "site", "setup", "mdf.xml")));
             b.Get("/module/edit/mdf/admin.aspx");
             Assert.DoesNotContain("/module/view/mdf/", b.Submit("btnDelete"));
-            b.Submit("btnImport", F("ddlDefinions", Regex.Match(b.Html, "value=\"([^\"]*/mdf\\.xml)\"").Groups[1].Value));
+            b.Submit("btnImport", Form("ddlDefinions", Regex.Match(b.Html, "value=\"([^\"]*/mdf\\.xml)\"").Groups[1].Value));
             Assert.Contains("<a href=\"/module/view/mdf/admin.aspx\">mdf</a>", b.Get("/module/list/admin.aspx"));
             Assert.Matches(">mdfd</a>.*show</a></td><td>" + View + "</td>", Flat(b.Get("/module/view/mdf/admin.aspx")));
         }
@@ -131,8 +125,8 @@ namespace cylaria.Tests
             NewDomain(b, "mdt", "mdta");
             string id = NewDomain(b, "mdt", "mdtb");
             b.Get("/module/domainedit/mdt/" + id + "/admin.aspx");
-            Assert.Contains("Domain is already exist, try another keyword", b.Submit("btnSave", F("txtKeyword", "mdta")));
-            b.Submit("btnSave", F("txtKeyword", "mdtc", "txtName", "Third"));
+            Assert.Contains("Domain is already exist, try another keyword", b.Submit("btnSave", Form("txtKeyword", "mdta")));
+            b.Submit("btnSave", Form("txtKeyword", "mdtc", "txtName", "Third"));
             Assert.Contains(">mdtc</a> - Third", b.Html);
             Assert.Contains(">mdta</a>", b.Html);
             b.Get("/module/domainedit/mdt/" + id + "/admin.aspx");
@@ -146,12 +140,12 @@ namespace cylaria.Tests
             NewModule(b, "mat");
             b.Get("/module/actionedit/" + NewDomain(b, "mat", "matd") + "/admin.aspx");
             Assert.Contains("<option value=\"" + Edit + "\">", b.Html);
-            Assert.Contains("Keyword chi co the", b.Submit("btnSave", F("txtKeyword", "bad key")));
-            b.Submit("btnSave", F("txtKeyword", "show", "ddlControlPath", View, "ddlSettingPath", Edit, "chkIsView", "on"));
+            Assert.Contains("Keyword chi co the", b.Submit("btnSave", Form("txtKeyword", "bad key")));
+            b.Submit("btnSave", Form("txtKeyword", "show", "ddlControlPath", View, "ddlSettingPath", Edit, "chkIsView", "on"));
             Assert.Contains("show</a></td><td>" + View + "</td><td>" + Edit + "</td><td>True</td>", Flat(b.Html));
             b.Get(Regex.Match(b.Html, "href=\"([^\"]*)\">show<").Groups[1].Value);
             Assert.Contains("selected=\"selected\" value=\"" + Edit + "\"", b.Html);
-            b.Submit("btnSave", F("txtKeyword", "shown"));
+            b.Submit("btnSave", Form("txtKeyword", "shown"));
             Assert.Contains("shown</a></td><td>" + View + "</td><td>" + Edit + "</td>", Flat(b.Html));
             b.Get(Regex.Match(b.Html, "href=\"([^\"]*)\">shown<").Groups[1].Value);
             Assert.DoesNotContain("shown", b.Submit("btnDelete"));
@@ -175,7 +169,7 @@ namespace cylaria.Tests
             Browser b = Desktop("prt");
             string id = Regex.Match(Add(b, "prt", "LeftPanel"), "\\d+").Value;
             Assert.Contains("value=\"New Windows\"", Menu(b, "prt", id, ""));
-            b.Submit("btnSave", F("txtTitle", "Props title", "chkUseFrame", "on", "ddlFramePath", "frame.ascx"));
+            b.Submit("btnSave", Form("txtTitle", "Props title", "chkUseFrame", "on", "ddlFramePath", "frame.ascx"));
             Assert.EndsWith("/prt/default.aspx", b.Url);
             Assert.Matches("frame_title\"><span[^>]*>Props title</span>", b.Html);
         }

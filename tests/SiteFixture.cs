@@ -136,6 +136,14 @@ namespace cylaria.Tests
             return Read(client.GetAsync(site.BaseUrl + path).Result);
         }
 
+        /// <summary>Form fields from pairs of control ID and value.</summary>
+        public static Dictionary<string, string> Form(params string[] idsAndValues)
+        {
+            Dictionary<string, string> fields = new Dictionary<string, string>();
+            for (int i = 0; i < idsAndValues.Length; i += 2) fields[idsAndValues[i]] = idsAndValues[i + 1];
+            return fields;
+        }
+
         /// <summary>Fetches a resource (an image, say) in this browser's session, leaving the page as it is.</summary>
         public HttpResponseMessage Fetch(string path)
         {
