@@ -1,1 +1,1 @@
-<%@ Page Language="C#" Inherits="cylaria.Control.ImageCodeConfirm" %>
+<%@ Page Language="C#" AutoEventWireup="false" Inherits="cylaria.Control.ImageCodeConfirm" %>
