@@ -139,6 +139,7 @@ namespace cylaria.Tests
         public void SettingIsTheModulesMailToShownInEveryWindowsScreen()
         {
             Browser a = site.SignedIn();
+            Save(a, 1, "");
             Assert.Equal(Desk, new Uri(Save(a, 1, "desk@example.com")).AbsolutePath);
             a.Get(Regex.Matches(a.Get(Desk), "href=\"(/module/windowsetting/[^\"]*)\"")[2].Groups[1].Value);
             Assert.Matches("value=\"desk@example.com\"[^>]*txtMailTo", a.Html);

@@ -65,10 +65,7 @@ namespace cylaria.Core
 		}
 		public void Save(string moduelID, string keyword, string val)
 		{
-			ModSettingController t = new ModSettingController();
-			string s = t.Load(moduelID, keyword);
-			if (s!="") Update(moduelID, keyword, val);
-			else Insert(moduelID, keyword, val);
+			if (Update(moduelID, keyword, val) == 0) Insert(moduelID, keyword, val);
 		}
         public static String GetCacheKey(String key)
 		{
