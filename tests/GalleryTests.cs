@@ -53,15 +53,17 @@ namespace cylaria.Tests
         }
 
         [Fact]
-        public void PagesMoreThanTwentyImages()
+        public void PagesMoreThanTwentyImagesOfAFolder()
         {
-            for (int i = 0; i < 21; i++) File.WriteAllBytes(Path.Combine(upload, Unique("page") + ".jpg"), Jpeg);
+            string name = Unique("page");
+            Directory.CreateDirectory(Path.Combine(upload, name));
+            for (int i = 0; i < 22; i++) File.WriteAllBytes(Path.Combine(upload, name, i + ".jpg"), Jpeg);
             Browser b = new Browser(site);
-            string html = b.Get(Page);
+            string html = b.Get(Page + "?cpath=/" + name);
             Assert.Equal(20, Images(html));
             Assert.Contains("tblPaging", html);
             html = Follow(b, "/portal/galery/ImageGalery.aspx?pg=2", "2");
-            Assert.InRange(Images(html), 1, 20);
+            Assert.Equal(2, Images(html));
         }
 
         [Fact]

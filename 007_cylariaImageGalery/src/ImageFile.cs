@@ -68,7 +68,7 @@ namespace cylaria.ImageGalery
 			if (total * page_size  <  count)
 				total++;
 			
-			string link="/portal/galery/ImageGalery.aspx?pg=@@page";
+			string link="/portal/galery/ImageGalery.aspx?pg=@@page&cpath=" + Server.UrlEncode(Request.QueryString["cpath"]);
 			paging.Visible=true;
 			paging.showing(total,pg,link);					
 			
