@@ -95,8 +95,13 @@ namespace cylaria.Module
                 catch
                 {
                 }
-                // The duplicate-name check runs only when inserting; an update can rename a page
-                // onto a name the site already uses.
+                // Kiem tra duplicate name .
+                DesktopInfo checkdup = ctlDT.LoadDesktop(txtDesktopName.Text.Trim(),ddlSites.SelectedValue);
+                if (checkdup != null && checkdup.ID != Convert.ToInt32(Request.QueryString["ID"]))
+                {
+                    Response.Write("duplicate desktopName, please choose other!");
+                    return;
+                }
                 if (Request.QueryString["ID"] != null)
                 {
                     // Update
@@ -105,13 +110,6 @@ namespace cylaria.Module
                 }
                 else
                 {
-                    // Kiem tra duplicate name .
-                    DesktopInfo checkdup = ctlDT.LoadDesktop(txtDesktopName.Text.Trim(),ddlSites.SelectedValue);
-                    if (checkdup != null)
-                    {
-                        Response.Write("duplicate desktopName, please choose other!");
-                        return;
-                    }
                     ctlDT.Insert(desktop);
                 }                
                 // Runs after Insert or Update so the named page exists when SetHomePage is called
