@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
 using System.Text.RegularExpressions;
 using Xunit;
 using static cylaria.Tests.Browser;
@@ -40,6 +41,14 @@ namespace cylaria.Tests
             b.Submit("btnSave", Form("txtSiteName", name, "txtTitle", name + " title", "ddlSkin", "default"));
         }
 
+        /// <summary>Gets the home page as a visitor of that host name.</summary>
+        private string Visit(string host)
+        {
+            HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, site.BaseUrl + "/");
+            request.Headers.Host = host;
+            return new HttpClient().SendAsync(request).Result.Content.ReadAsStringAsync().Result;
+        }
+
         [Fact]
         public void DesktopListPagesThroughDesktopsOfEverySite()
         {
@@ -65,6 +74,8 @@ namespace cylaria.Tests
             NewDesktop(b, "txtDesktopName", "News", "txtTitle", "News", "txtOrderIndex", "5");
             Assert.Contains(">News</a>", b.Html);
             string id = Sql(b, "SELECT ID FROM SYS_Desktop WHERE DesktopName='News'").Split(':')[1];
+            b.Get("/desktop/edit/" + id + "/admin.aspx");
+            Assert.Contains("duplicate desktopName", b.Submit("btnSave", Form("txtDesktopName", "Home")));
             b.Get("/desktop/edit/" + id + "/admin.aspx");
             b.Submit("btnSave", Form("txtTitle", "Latest news", "chkIsHome", "on"));
             Assert.Matches("<title>\\s*Latest news\\s*</title>", b.Get("/"));
@@ -117,8 +128,10 @@ namespace cylaria.Tests
             Assert.StartsWith("1:", Sql(b, "SELECT Skin FROM SYS_Site WHERE SiteName='edit.test' AND Skin='default'"));
             Sql(b, "INSERT INTO SYS_Window (DesktopID, PanelSide, ActionID, OrderIndex, Title, UseFrame, FramePath) SELECT ID, 'CenterPanel', 1, 1, 'w', 0, '' FROM SYS_Desktop WHERE SiteName='edit.test'");
             string desk = Sql(b, "SELECT ID FROM SYS_Desktop WHERE SiteName='edit.test'").Split(':')[1];
+            Assert.Matches("<title>\\s*edit.test title\\s*</title>", Visit("edit.test"));
             b.Get("/desktop/siteedit/edit_test/admin.aspx");
             b.Submit("btnDelete");
+            Assert.Matches("<title>\\s*</title>", Visit("edit.test"));
             Assert.DoesNotContain(">edit.test</a>", b.Html);
             Assert.StartsWith("0:", Sql(b, "SELECT ID FROM SYS_Desktop WHERE SiteName='edit.test'"));
             Assert.StartsWith("0:", Sql(b, "SELECT ID FROM SYS_Window WHERE DesktopID=" + desk));

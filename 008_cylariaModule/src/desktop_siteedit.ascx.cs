@@ -50,6 +50,7 @@ namespace cylaria.Module
             {
                 SiteController sysSite = new SiteController();
                 sysSite.Delete(lblSiteName.Text);
+                DesktopController.RemoveCache();
                 btnCancel_Click(null, new EventArgs());
             }
             catch (Exception ex)
@@ -99,6 +100,7 @@ namespace cylaria.Module
                 s.SiteName = lblSiteName.Text;
                 s.Skin = ddlSkin.SelectedValue;
                 site.Update(s);
+                DataCache.RemoveCache("ADMIN_SKIN_PATH_" + s.SiteName);
                 btnCancel_Click(null, new EventArgs());
             }
             catch (Exception ex)
