@@ -41,7 +41,7 @@ namespace DocumentHtml
 			DocumentHtmlController doccrl = new DocumentHtmlController();
 			DocumentHtmlInfo info= doccrl.LoadContent(this.WindowID);
 			
-			cylaria.Core.DataCache.SetCache(key, info);		
+			cylaria.Core.DataCache.SetCache(key, info, info.CacheTime);		
 			return info;
 		}
 
