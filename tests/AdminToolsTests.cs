@@ -86,8 +86,7 @@ namespace cylaria.Tests
         public void MigrationMovesTableRowsFromOneSiteNameToAnother()
         {
             Browser b = site.SignedIn();
-            b.Get("/admin/sql/admin.aspx");
-            b.Submit("btnRun", Form("txtQuery", "INSERT INTO SYS_Desktop (DesktopName, SiteName, IsHome, OrderIndex) VALUES ('Moving', 'oldsite.test', 0, 1)"));
+            b.Sql("INSERT INTO SYS_Desktop (DesktopName, SiteName, IsHome, OrderIndex) VALUES ('Moving', 'oldsite.test', 0, 1)");
             b.Get("/admin/migration/admin.aspx");
             string done = b.Submit("btnRun", Form("ddlTable", "SYS_Desktop", "txtFromSite", "oldsite.test", "txtToSite", "newsite.test"));
             Assert.Contains("alert('thanh cong!')", done);

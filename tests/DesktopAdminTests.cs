@@ -1,7 +1,6 @@
 using System.Collections.Generic;
-using System.Linq;
-using System.Net.Http;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using Xunit;
 using static cylaria.Tests.Browser;
 
@@ -18,17 +17,6 @@ namespace cylaria.Tests
             this.site = site;
         }
 
-        /// <summary>Runs a statement in the SQL console; gives its grid's cells after the row count.</summary>
-        private static string Sql(Browser b, string query)
-        {
-            b.Get("/admin/sql/admin.aspx");
-            string html = b.Submit("btnRun", Form("txtQuery", query));
-            Match m = Regex.Match(html, "lblMessage\">([^<]*)<");
-            string cells = string.Join(",", Regex.Matches(html.Substring(m.Index), "<td>([^<]*)</td>")
-                .Cast<Match>().Select(c => c.Groups[1].Value).Skip(1));
-            return m.Groups[1].Value + ":" + cells;
-        }
-
         private static string NewDesktop(Browser b, params string[] fields)
         {
             b.Get("/desktop/edit/admin.aspx");
@@ -39,14 +27,6 @@ namespace cylaria.Tests
         {
             b.Get("/desktop/sitenew/admin.aspx");
             b.Submit("btnSave", Form("txtSiteName", name, "txtTitle", name + " title", "ddlSkin", "default"));
-        }
-
-        /// <summary>Gets the home page as a visitor of that host name.</summary>
-        private string Visit(string host)
-        {
-            HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, site.BaseUrl + "/");
-            request.Headers.Host = host;
-            return new HttpClient().SendAsync(request).Result.Content.ReadAsStringAsync().Result;
         }
 
         [Fact]
@@ -73,21 +53,21 @@ namespace cylaria.Tests
             Assert.Contains("duplicate desktopName", NewDesktop(b, "txtDesktopName", "Home"));
             NewDesktop(b, "txtDesktopName", "News", "txtTitle", "News", "txtOrderIndex", "5");
             Assert.Contains(">News</a>", b.Html);
-            string id = Sql(b, "SELECT ID FROM SYS_Desktop WHERE DesktopName='News'").Split(':')[1];
+            string id = b.Sql("SELECT ID FROM SYS_Desktop WHERE DesktopName='News'").Split(':')[1];
             b.Get("/desktop/edit/" + id + "/admin.aspx");
             Assert.Contains("duplicate desktopName", b.Submit("btnSave", Form("txtDesktopName", "Home")));
             b.Get("/desktop/edit/" + id + "/admin.aspx");
             b.Submit("btnSave", Form("txtTitle", "Latest news", "chkIsHome", "on"));
             Assert.Matches("<title>\\s*Latest news\\s*</title>", b.Get("/"));
-            string home = Sql(b, "SELECT ID FROM SYS_Desktop WHERE DesktopName='Home' AND SiteName='127.0.0.1'").Split(':')[1];
+            string home = b.Sql("SELECT ID FROM SYS_Desktop WHERE DesktopName='Home' AND SiteName='127.0.0.1'").Split(':')[1];
             b.Get("/desktop/edit/" + home + "/admin.aspx");
             b.Submit("btnSave", Form("chkIsHome", "on"));
             Assert.Matches("<title>\\s*Test portal\\s*</title>", b.Get("/"));
-            Sql(b, "INSERT INTO SYS_Window (DesktopID, PanelSide, ActionID, OrderIndex, Title, UseFrame, FramePath) VALUES (" + id + ", 'CenterPanel', 1, 1, 'w', 0, '')");
+            b.Sql("INSERT INTO SYS_Window (DesktopID, PanelSide, ActionID, OrderIndex, Title, UseFrame, FramePath) VALUES (" + id + ", 'CenterPanel', 1, 1, 'w', 0, '')");
             b.Get("/desktop/edit/" + id + "/admin.aspx");
             b.Submit("btnDelete");
             Assert.DoesNotContain(">News</a>", b.Html);
-            Assert.StartsWith("0:", Sql(b, "SELECT ID FROM SYS_Window WHERE DesktopID=" + id));
+            Assert.StartsWith("0:", b.Sql("SELECT ID FROM SYS_Window WHERE DesktopID=" + id));
         }
 
         [Fact]
@@ -107,7 +87,7 @@ namespace cylaria.Tests
             Assert.Contains("<option value=\"default\">default</option>", skins);
             NewSite(b, "shop.test");
             Assert.Contains(">shop.test</a>", b.Html);
-            Assert.StartsWith("1:", Sql(b, "SELECT ID FROM SYS_Desktop WHERE SiteName='shop.test' AND DesktopName='Home' AND IsHome=1"));
+            Assert.StartsWith("1:", b.Sql("SELECT ID FROM SYS_Desktop WHERE SiteName='shop.test' AND DesktopName='Home' AND IsHome=1"));
             NewSite(b, " Shop.Test ");
             Assert.Contains("Da ton tai website voi ten nay", b.Html);
             b.Get("/desktop/siteedit/shop_test/admin.aspx");
@@ -115,7 +95,7 @@ namespace cylaria.Tests
         }
 
         [Fact]
-        public void SiteIsEditedThenDeletedWithItsDesktopsAndWindows()
+        public async Task SiteIsEditedThenDeletedWithItsDesktopsAndWindows()
         {
             Browser b = site.SignedIn();
             NewSite(b, "edit.test");
@@ -125,16 +105,16 @@ namespace cylaria.Tests
             string html = b.Get("/desktop/siteedit/edit_test/admin.aspx");
             Assert.Contains("<option selected=\"selected\" value=\"\"></option>", html);
             b.Submit("btnSave", Form("ddlSkin", "default"));
-            Assert.StartsWith("1:", Sql(b, "SELECT Skin FROM SYS_Site WHERE SiteName='edit.test' AND Skin='default'"));
-            Sql(b, "INSERT INTO SYS_Window (DesktopID, PanelSide, ActionID, OrderIndex, Title, UseFrame, FramePath) SELECT ID, 'CenterPanel', 1, 1, 'w', 0, '' FROM SYS_Desktop WHERE SiteName='edit.test'");
-            string desk = Sql(b, "SELECT ID FROM SYS_Desktop WHERE SiteName='edit.test'").Split(':')[1];
-            Assert.Matches("<title>\\s*edit.test title\\s*</title>", Visit("edit.test"));
+            Assert.StartsWith("1:", b.Sql("SELECT Skin FROM SYS_Site WHERE SiteName='edit.test' AND Skin='default'"));
+            b.Sql("INSERT INTO SYS_Window (DesktopID, PanelSide, ActionID, OrderIndex, Title, UseFrame, FramePath) SELECT ID, 'CenterPanel', 1, 1, 'w', 0, '' FROM SYS_Desktop WHERE SiteName='edit.test'");
+            string desk = b.Sql("SELECT ID FROM SYS_Desktop WHERE SiteName='edit.test'").Split(':')[1];
+            Assert.Matches("<title>\\s*edit.test title\\s*</title>", await site.Visit("edit.test").Content.ReadAsStringAsync());
             b.Get("/desktop/siteedit/edit_test/admin.aspx");
             b.Submit("btnDelete");
-            Assert.Matches("<title>\\s*</title>", Visit("edit.test"));
+            Assert.Matches("<title>\\s*</title>", await site.Visit("edit.test").Content.ReadAsStringAsync());
             Assert.DoesNotContain(">edit.test</a>", b.Html);
-            Assert.StartsWith("0:", Sql(b, "SELECT ID FROM SYS_Desktop WHERE SiteName='edit.test'"));
-            Assert.StartsWith("0:", Sql(b, "SELECT ID FROM SYS_Window WHERE DesktopID=" + desk));
+            Assert.StartsWith("0:", b.Sql("SELECT ID FROM SYS_Desktop WHERE SiteName='edit.test'"));
+            Assert.StartsWith("0:", b.Sql("SELECT ID FROM SYS_Window WHERE DesktopID=" + desk));
         }
 
         [Fact]
@@ -144,10 +124,10 @@ namespace cylaria.Tests
             NewDesktop(b, "txtDesktopName", "Twin");
             NewSite(b, "twin.test");
             NewDesktop(b, "txtDesktopName", "Twin", "ddlSites", "twin.test", "chkIsHome", "on");
-            Assert.Equal("1:twin.test", Sql(b, "SELECT SiteName FROM SYS_Desktop WHERE DesktopName='Twin' AND IsHome=1"));
+            Assert.Equal("1:twin.test", b.Sql("SELECT SiteName FROM SYS_Desktop WHERE DesktopName='Twin' AND IsHome=1"));
             b.Get("/desktop/siteedit/twin_test/admin.aspx");
             b.Submit("btnDelete");
-            string id = Sql(b, "SELECT ID FROM SYS_Desktop WHERE DesktopName='Twin'").Split(':')[1];
+            string id = b.Sql("SELECT ID FROM SYS_Desktop WHERE DesktopName='Twin'").Split(':')[1];
             b.Get("/desktop/edit/" + id + "/admin.aspx");
             b.Submit("btnDelete");
         }

@@ -24,12 +24,6 @@ namespace cylaria.Tests
             return Regex.Replace(html, ">\\s+<", "><");
         }
 
-        private static string Sql(Browser b, string query)
-        {
-            b.Get("/admin/sql/admin.aspx");
-            return Regex.Match(b.Submit("btnRun", Form("txtQuery", query)), "<td>(\\d+)</td>").Groups[1].Value;
-        }
-
         private static void NewModule(Browser b, string id)
         {
             b.Get("/module/edit/admin.aspx");
@@ -91,10 +85,10 @@ namespace cylaria.Tests
             Assert.Contains("<td>Renamed</td><td>changed</td>", Flat(b.Html));
             string domain = NewDomain(b, "mmt", "mmtd");
             NewAction(b, domain, "show");
-            Sql(b, "INSERT INTO SYS_ModSetting (ModuleID, Keyword, Val) VALUES ('mmt', 'k', 'v')");
+            b.Sql("INSERT INTO SYS_ModSetting (ModuleID, Keyword, Val) VALUES ('mmt', 'k', 'v')");
             b.Get("/module/edit/mmt/admin.aspx");
             Assert.DoesNotContain("/module/view/mmt/", b.Submit("btnDelete"));
-            Assert.Equal("0", Sql(b, "SELECT (SELECT COUNT(*) FROM SYS_Domain WHERE ModuleID='mmt') + (SELECT COUNT(*) FROM SYS_Action WHERE DomainID="
+            Assert.Equal("1:0", b.Sql("SELECT (SELECT COUNT(*) FROM SYS_Domain WHERE ModuleID='mmt') + (SELECT COUNT(*) FROM SYS_Action WHERE DomainID="
                 + domain + ") + (SELECT COUNT(*) FROM SYS_ModSetting WHERE ModuleID='mmt')"));
             b.Get("/module/edit/admin.aspx");
             Assert.Contains("ModuleID chi co the", b.Submit("btnSave", Form("txtModuleID", "bad id")));

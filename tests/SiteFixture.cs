@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
@@ -83,6 +84,14 @@ namespace cylaria.Tests
             return Array.ConvertAll(files, f => File.ReadAllText(f.FullName));
         }
 
+        /// <summary>Requests the home page as a visitor of that host name, following no redirect.</summary>
+        public HttpResponseMessage Visit(string host)
+        {
+            HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, BaseUrl + "/");
+            request.Headers.Host = host;
+            return new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }).SendAsync(request).Result;
+        }
+
         /// <summary>
         /// A free port below the ephemeral range, so that no outgoing connection takes it before its
         /// server listens on it.
@@ -148,6 +157,16 @@ namespace cylaria.Tests
         public HttpResponseMessage Fetch(string path)
         {
             return client.GetAsync(site.BaseUrl + path).Result;
+        }
+
+        /// <summary>Runs a statement in the SQL console (signed in as the admin); gives its row count, ":", then its grid's cells after the first.</summary>
+        public string Sql(string query)
+        {
+            Get("/admin/sql/admin.aspx");
+            Match m = Regex.Match(Submit("btnRun", Form("txtQuery", query)), "lblMessage\">([^<]*)<");
+            string cells = string.Join(",", Regex.Matches(Html.Substring(m.Index), "<td>([^<]*)</td>")
+                .Cast<Match>().Select(c => c.Groups[1].Value).Skip(1));
+            return m.Groups[1].Value + ":" + cells;
         }
 
         /// <summary>Posts the current page's form as a click on the button with that ID.</summary>

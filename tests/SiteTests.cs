@@ -51,14 +51,9 @@ namespace cylaria.Tests
         public void UnknownHostWithAnAliasGoesToTheAliasedSite()
         {
             Browser admin = site.SignedIn();
-            admin.Get("/admin/sql/admin.aspx");
             string site1 = new Uri(site.BaseUrl).Authority;
-            admin.Submit("btnRun", new Dictionary<string, string> {
-                { "txtQuery", "INSERT INTO SYS_Alias (Alias, Site) VALUES ('alias.test', '" + site1 + "')" } });
-            HttpClient client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
-            HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, site.BaseUrl + "/");
-            request.Headers.Host = "alias.test";
-            HttpResponseMessage response = client.SendAsync(request).Result;
+            admin.Sql("INSERT INTO SYS_Alias (Alias, Site) VALUES ('alias.test', '" + site1 + "')");
+            HttpResponseMessage response = site.Visit("alias.test");
             Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
             Assert.Equal("http://" + site1 + "/", response.Headers.Location.ToString());
         }
