@@ -74,12 +74,12 @@ namespace cylaria.Tests
         {
             Browser b = site.SignedIn();
             b.Get("/admin/sendemail/admin.aspx");
-            b.Submit("btnSend", Form("txtTo", "reader@example.com", "txtSubject", "Admin notice", "txtContent", "Line one\n[b]bold[/b]"));
+            b.Submit("btnSend", Form("txtTo", "reader@example.com", "txtSubject", "Admin notice", "txtContent", "Line one\n[b]bold[/b] 3 < 4 [note]"));
             string mail = Array.Find(site.Mails(), x => x.Contains("Subject: Admin notice"));
             Assert.NotNull(mail);
             Assert.Contains("To: <reader@example.com>", mail);
             Assert.Contains("Content-Type: text/html", mail);
-            Assert.Contains("Line one<br><b>bold</b>", mail);
+            Assert.Contains("Line one<br><b>bold</b> 3 &lt; 4 [note]", mail);
         }
 
         [Fact]

@@ -147,6 +147,22 @@ namespace cylaria.Tests
         }
 
         [Fact]
+        public void AnotherModulesWindowKeepsItsOwnMailTo()
+        {
+            Browser a = site.SignedIn();
+            a.Sql("INSERT INTO SYS_Module (ModuleID, Name) VALUES ('other', 'Other')");
+            a.Sql("INSERT INTO SYS_Domain (Keyword, ModuleID) VALUES ('other', 'other')");
+            a.Sql("INSERT INTO SYS_Action (Keyword, DomainID, SettingPath, IsView) SELECT 'room', ID, '/Desktops/Booking/booking_setting.ascx', 1 FROM SYS_Domain WHERE Keyword = 'other'");
+            a.Sql("INSERT INTO SYS_Window (DesktopID, PanelSide, ActionID, OrderIndex, UseFrame) SELECT 0, 'CenterPanel', MAX(ID), 1, 0 FROM SYS_Action");
+            string[] ids = a.Sql("SELECT MAX(ID), MAX(ActionID) FROM SYS_Window").Split(',');
+            string other = "/module/windowsetting/" + ids[ids.Length - 2] + "/" + ids[ids.Length - 1] + "/admin.aspx";
+            a.Get(other);
+            a.Submit("btnSave", Form("txtMailTo", "other@example.com"));
+            Assert.Matches("value=\"" + MailTo + "\"[^>]*txtMailTo", a.Get(Regex.Match(a.Get(Desk), "href=\"(/module/windowsetting/[^\"]*)\"").Groups[1].Value));
+            Assert.Matches("value=\"other@example.com\"[^>]*txtMailTo", a.Get(other));
+        }
+
+        [Fact]
         public void CaptchaImageHoldsTheSessionsNewestCode()
         {
             Browser b = new Browser(site);

@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Web;
 using cylaria.Core;
 using Xunit;
 
@@ -36,6 +38,29 @@ namespace cylaria.Tests
             Assert.True(CommonFunction.validate_email("a@b.c"));
             Assert.False(CommonFunction.validate_email("ab.c"));
             Assert.False(CommonFunction.validate_email("a@b@c"));
+        }
+
+        [Fact]
+        public void NormalizeSqlEscapesEachLikeWildcardAndBracketOnce()
+        {
+            Assert.Equal("5[%] [[]a[]] O''Hara", CommonFunction.NormalizeSQL("5% [a] O'Hara"));
+        }
+
+        [Fact]
+        public void PageTitleDescriptionAndKeywordsAreKeptPerRequest()
+        {
+            HttpContext first = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(TextWriter.Null));
+            HttpContext second = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(TextWriter.Null));
+            try
+            {
+                HttpContext.Current = first;
+                CommonFunction.ChangeHtmlTitle("First", "one", "a");
+                HttpContext.Current = second;
+                CommonFunction.ChangeHtmlTitle("Second", "two", "b");
+                HttpContext.Current = first;
+                Assert.Equal("First|one|a", CommonFunction.HtmlTitle + "|" + CommonFunction.HtmlDescription + "|" + CommonFunction.HtmlKeyword);
+            }
+            finally { HttpContext.Current = null; }
         }
     }
 }

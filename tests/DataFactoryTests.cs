@@ -36,11 +36,12 @@ namespace cylaria.Tests
             DataFactory.Execute(script.Replace("\r", " ").Replace("\n", " ").Replace("\t", " ").Replace("GO", ";"));
         }
 
-        /// <summary>DataFactory reads the connection string from the current request's Application.</summary>
+        /// <summary>DataFactory reads the connection string and platform from the current request's Application.</summary>
         public void Use()
         {
             HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(TextWriter.Null));
             HttpContext.Current.Application["ConnectionString"] = connectionString;
+            HttpContext.Current.Application["db_platform"] = "sql";
         }
 
         public void Dispose()

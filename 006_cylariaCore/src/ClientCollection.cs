@@ -79,12 +79,14 @@ namespace cylaria.Core
 			if(File.Exists(fileName))
 			{
 				
-				StreamReader reader=new StreamReader(fileName);
-				XmlDocument collectionDoc =new XmlDocument();
-				collectionDoc.XmlResolver=null;
-				collectionDoc.Load(reader);
-				reader.Close();
-				return collectionDoc;
+				using (StreamReader reader=new StreamReader(fileName))
+				{
+					XmlDocument collectionDoc =new XmlDocument();
+					collectionDoc.XmlResolver=null;
+					collectionDoc.Load(reader);
+					reader.Close();
+					return collectionDoc;
+				}
 			}
 			return null;
 		}

@@ -69,7 +69,7 @@ namespace cylaria.Core
 		}
 		public static string ToDateString( DateTime _date, string format) 
 		{
-			if(_date==BlankDate()) return "nbsp;";
+			if(_date==BlankDate()) return "&nbsp;";
 			format=format.Replace("dd",_date.Day.ToString());
 			format=format.Replace("MM",_date.Month.ToString());
 			format=format.Replace("yy",_date.Year.ToString());
@@ -174,9 +174,7 @@ namespace cylaria.Core
 		public static string NormalizeSQL(string query) 
 		{
 			query=query.Replace("'","''");
-			query=query.Replace("%","[%]");
-			query=query.Replace("[","[[]");
-			query=query.Replace("]","[]]");
+			query=System.Text.RegularExpressions.Regex.Replace(query,@"[%\[\]]","[$0]");
 			return query;
 		}
 		#endregion
@@ -315,6 +313,8 @@ namespace cylaria.Core
 		//content to content-html
 		public static string ToHtmlContent(string content) 
 		{
+			// Typed markup shows as text; '&' stays as typed so links keep their query strings.
+			content=HttpUtility.HtmlEncode(content).Replace("&amp;","&");
 			content=content.Replace("\r\n","<br>");
 			content=content.Replace("\n","<br>");
 			content=content.Replace("[b]","<b>"); content=content.Replace("[/b]","</b>");
@@ -351,8 +351,7 @@ namespace cylaria.Core
 				content = content.Replace(ps[i].ParameterName,rp);
 			}
 			content=ConvertLink(content);
-			content=content.Replace("[","<");
-			content=content.Replace("]",">");
+			content=System.Text.RegularExpressions.Regex.Replace(content,@"\[(/?(left|center|right|code))\]","<$1>");
 			return  content;
 		}
 		#endregion
@@ -460,7 +459,10 @@ namespace cylaria.Core
 
 		#region XML + XSLT
 		public static event EventHandler HtmlTitleChange;
-		private static string docTitle, docDesc, docKeyword;
+		// Kept per request, so concurrent pages never read each other's values.
+		private static string docTitle		{ get { return (string)HttpContext.Current.Items["docTitle"]; } set { HttpContext.Current.Items["docTitle"]=value; } }
+		private static string docDesc		{ get { return (string)HttpContext.Current.Items["docDesc"]; } set { HttpContext.Current.Items["docDesc"]=value; } }
+		private static string docKeyword	{ get { return (string)HttpContext.Current.Items["docKeyword"]; } set { HttpContext.Current.Items["docKeyword"]=value; } }
 		public static void ChangeHtmlTitle(string title, string desc, string keyword)
 		{
 			docTitle=title;
@@ -505,26 +507,30 @@ namespace cylaria.Core
 			if (url.Length==0) throw new Exception("Invalid Url");
 			string result="";
 			HttpWebRequest req = (HttpWebRequest)WebRequest.Create(url);
-			HttpWebResponse res = (HttpWebResponse)req.GetResponse();
-			Stream receiveStream = res.GetResponseStream();
-			StreamReader sr = new StreamReader( receiveStream, Encoding.UTF8 );
-			result=sr.ReadToEnd();
-			res.Close();
-			sr.Close();
+			using (HttpWebResponse res = (HttpWebResponse)req.GetResponse())
+			{
+				Stream receiveStream = res.GetResponseStream();
+				StreamReader sr = new StreamReader( receiveStream, Encoding.UTF8 );
+				result=sr.ReadToEnd();
+				res.Close();
+				sr.Close();
+			}
 			return result;
 		}
 		public static XmlDocument GetXmlDoc(string url)
 		{
 			if (url.Length==0) throw new Exception("Invalid Url");
 			HttpWebRequest req = (HttpWebRequest)WebRequest.Create(url);
-			HttpWebResponse res = (HttpWebResponse)req.GetResponse();
-			Stream receiveStream = res.GetResponseStream();
-			StreamReader sr = new StreamReader( receiveStream, Encoding.UTF8 );
 			XmlDocument doc = new XmlDocument();
-			doc.XmlResolver = null;
-			doc.Load(sr);
-			res.Close();
-			sr.Close();
+			using (HttpWebResponse res = (HttpWebResponse)req.GetResponse())
+			{
+				Stream receiveStream = res.GetResponseStream();
+				StreamReader sr = new StreamReader( receiveStream, Encoding.UTF8 );
+				doc.XmlResolver = null;
+				doc.Load(sr);
+				res.Close();
+				sr.Close();
+			}
 			return doc;
 		}
 		public static void XMLTransform(Xml xml, string fname_template, XmlDocument doc)
@@ -605,7 +611,7 @@ namespace cylaria.Core
  var editor_close=editor.replace('[', '[/'); var editors = editor + editor_close; var content = document.getElementById('"+content_control_clienID+@"');
  if (content.createTextRange && content.caretPos) {
  var caretPos = content.caretPos;
- caretPos.text = caretPos.text.charAt(caretPos.text.length - 1) == ' ' ? editors + ' ' : editor;
+ caretPos.text = caretPos.text.charAt(caretPos.text.length - 1) == ' ' ? editors + ' ' : editors;
  } else {
  content.value+=editors;
  }

@@ -11,7 +11,7 @@ namespace cylaria.Core
 	{
 		
 		private static string strConn = "";
-		private static string db_platform = "sql";
+		private static string db_platform = "";
 		/// <summary>
 		/// 2^30 - 1, the largest character count an NText parameter may declare.
 		/// </summary>
@@ -41,9 +41,8 @@ namespace cylaria.Core
 		/// </summary>
 		public static void GetConnection()
 		{			
-			// Application state takes priority over the static fields, so after RefreshConnection
-			// the statics keep their old values until new ones are put into Application or config
-			// is read again.
+			// Application state takes priority over the static fields; after RefreshConnection
+			// both are empty, so config is read again.
 			if (HttpContext.Current.Application["ConnectionString"] != null)
 				strConn = HttpContext.Current.Application["ConnectionString"].ToString();
 
@@ -58,12 +57,11 @@ namespace cylaria.Core
                 HttpContext.Current.Application["ConnectionString"] = strConn;
 			}
 
-			// db_platform starts as "sql", so this branch runs only when Application holds an
-			// empty string; a missing Application entry leaves the default "sql" in place and the
-			// config key is never read.
+			// db_platform starts empty, so with no Application entry the config key is read;
+			// "sql" stays the default when config has none.
 			if (db_platform == "")
 			{
-				db_platform = WebConfigurationManager.AppSettings["db_platform"];
+				db_platform = WebConfigurationManager.AppSettings["db_platform"] ?? "sql";
 				HttpContext.Current.Application["db_platform"] = db_platform;
 			}
 		}
@@ -73,11 +71,11 @@ namespace cylaria.Core
 		/// </summary>
 		public static void RefreshConnection()
 		{
-			// Only Application state is cleared; strConn and db_platform keep their values, and
-			// GetConnection rereads config only when a field is empty, so this does not force a
-			// reload of existing settings.
+			// Clears Application state and the static fields, so GetConnection rereads config.
 			HttpContext.Current.Application["ConnectionString"] = null;
 			HttpContext.Current.Application["db_platform"] = null;
+			strConn = "";
+			db_platform = "";
 		}
 
 		#region (methods)
@@ -93,20 +91,23 @@ namespace cylaria.Core
 				switch (db_platform)
 				{
 					case "sql":					
-						SqlConnection SqlCnn = new SqlConnection(strConn);
-						SqlCnn.Open();
-						SqlCommand SqlCmd = new SqlCommand(strSQL,SqlCnn);
-						retorno = SqlCmd.ExecuteNonQuery();						
-						// Close runs only on success. An exception skips it, and the connection
-						// stays out of the pool until it is garbage-collected.
-						SqlCnn.Close();
+						using (SqlConnection SqlCnn = new SqlConnection(strConn))
+						{
+							SqlCnn.Open();
+							SqlCommand SqlCmd = new SqlCommand(strSQL,SqlCnn);
+							retorno = SqlCmd.ExecuteNonQuery();						
+							// On an exception the using block still closes the connection.
+							SqlCnn.Close();
+						}
 						break;
 					case "ora":
-						OracleConnection OraCnn = new OracleConnection(strConn);
-						OraCnn.Open();                        
-						OracleCommand OraCmd = new OracleCommand(strSQL, OraCnn);
-						retorno = OraCmd.ExecuteNonQuery();
-						OraCnn.Close();
+						using (OracleConnection OraCnn = new OracleConnection(strConn))
+						{
+							OraCnn.Open();                        
+							OracleCommand OraCmd = new OracleCommand(strSQL, OraCnn);
+							retorno = OraCmd.ExecuteNonQuery();
+							OraCnn.Close();
+						}
                         break;
 				}
 			}
@@ -127,33 +128,37 @@ namespace cylaria.Core
 				switch (db_platform)
 				{
 					case "sql":
-						SqlConnection SqlCnn = new SqlConnection(strConn);
-						SqlCnn.Open();
-						SqlCommand SqlCmd = new SqlCommand(strSQL, SqlCnn);
-						// NText parameters get an explicit type and maximum size so long text is
-						// not truncated or inferred as a shorter type. Value.ToString() throws if
-						// Value is null. The Oracle branch ignores the NText flag.
-						if (param.NText)
+						using (SqlConnection SqlCnn = new SqlConnection(strConn))
 						{
-							SqlParameter sqlParameter = new SqlParameter();
-							sqlParameter.ParameterName = param.ParameterName;
-                            sqlParameter.SqlDbType = SqlDbType.NText;
-							sqlParameter.Size = len_ntext;
-							sqlParameter.Value = param.Value.ToString();
-							SqlCmd.Parameters.Add(sqlParameter);
+							SqlCnn.Open();
+							SqlCommand SqlCmd = new SqlCommand(strSQL, SqlCnn);
+							// NText parameters get an explicit type and maximum size so long text is
+							// not truncated or inferred as a shorter type. Value.ToString() throws if
+							// Value is null. The Oracle branch ignores the NText flag.
+							if (param.NText)
+							{
+								SqlParameter sqlParameter = new SqlParameter();
+								sqlParameter.ParameterName = param.ParameterName;
+	                            sqlParameter.SqlDbType = SqlDbType.NText;
+								sqlParameter.Size = len_ntext;
+								sqlParameter.Value = param.Value.ToString();
+								SqlCmd.Parameters.Add(sqlParameter);
+							}
+							else
+								SqlCmd.Parameters.Add(new SqlParameter(param.ParameterName, param.Value));
+	                        retorno = SqlCmd.ExecuteNonQuery();						
+							SqlCnn.Close();
 						}
-						else
-							SqlCmd.Parameters.Add(new SqlParameter(param.ParameterName, param.Value));
-                        retorno = SqlCmd.ExecuteNonQuery();						
-						SqlCnn.Close();
 						break;
 					case "ora":
-						OracleConnection OraCnn = new OracleConnection(strConn);
-						OraCnn.Open();                        
-						OracleCommand OraCmd = new OracleCommand(strSQL, OraCnn);
-                        OraCmd.Parameters.Add(new OracleParameter(param.ParameterName, param.Value));
-						retorno = OraCmd.ExecuteNonQuery();
-						OraCnn.Close();
+						using (OracleConnection OraCnn = new OracleConnection(strConn))
+						{
+							OraCnn.Open();                        
+							OracleCommand OraCmd = new OracleCommand(strSQL, OraCnn);
+	                        OraCmd.Parameters.Add(new OracleParameter(param.ParameterName, param.Value));
+							retorno = OraCmd.ExecuteNonQuery();
+							OraCnn.Close();
+						}
 						break;
 				}
 			}
@@ -177,34 +182,38 @@ namespace cylaria.Core
 				switch (db_platform)
 				{
 					case "sql":
-						SqlConnection SqlCnn = new SqlConnection(strConn);
-						SqlCnn.Open();
-						SqlCommand SqlCmd = new SqlCommand(strSQL, SqlCnn);
-						for(int i=0; i<param.Length; i++)
+						using (SqlConnection SqlCnn = new SqlConnection(strConn))
 						{
-							if (param[i].NText)
+							SqlCnn.Open();
+							SqlCommand SqlCmd = new SqlCommand(strSQL, SqlCnn);
+							for(int i=0; i<param.Length; i++)
 							{
-								SqlParameter sqlParameter = new SqlParameter();
-								sqlParameter.ParameterName = param[i].ParameterName;
-                                sqlParameter.SqlDbType = SqlDbType.NText;
-								sqlParameter.Size = len_ntext;  
-								sqlParameter.Value = param[i].Value.ToString();
-								SqlCmd.Parameters.Add(sqlParameter);
-							}
-							else
-								SqlCmd.Parameters.Add(new SqlParameter(param[i].ParameterName, param[i].Value));
-						}                        
-                        retorno = SqlCmd.ExecuteNonQuery();						
-						SqlCnn.Close();
+								if (param[i].NText)
+								{
+									SqlParameter sqlParameter = new SqlParameter();
+									sqlParameter.ParameterName = param[i].ParameterName;
+	                                sqlParameter.SqlDbType = SqlDbType.NText;
+									sqlParameter.Size = len_ntext;  
+									sqlParameter.Value = param[i].Value.ToString();
+									SqlCmd.Parameters.Add(sqlParameter);
+								}
+								else
+									SqlCmd.Parameters.Add(new SqlParameter(param[i].ParameterName, param[i].Value));
+							}                        
+	                        retorno = SqlCmd.ExecuteNonQuery();						
+							SqlCnn.Close();
+						}
 						break;
 					case "ora":
-						OracleConnection OraCnn = new OracleConnection(strConn);
-						OraCnn.Open();                        
-						OracleCommand OraCmd = new OracleCommand(strSQL, OraCnn);
-						for(int i=0; i<param.Length; i++)
-							OraCmd.Parameters.Add(new OracleParameter(param[i].ParameterName, param[i].Value));
-						retorno = OraCmd.ExecuteNonQuery();
-						OraCnn.Close();
+						using (OracleConnection OraCnn = new OracleConnection(strConn))
+						{
+							OraCnn.Open();                        
+							OracleCommand OraCmd = new OracleCommand(strSQL, OraCnn);
+							for(int i=0; i<param.Length; i++)
+								OraCmd.Parameters.Add(new OracleParameter(param[i].ParameterName, param[i].Value));
+							retorno = OraCmd.ExecuteNonQuery();
+							OraCnn.Close();
+						}
                         break;
 				}
 			}
@@ -228,18 +237,22 @@ namespace cylaria.Core
 				switch (db_platform)
 				{
 					case "sql":					
-						SqlConnection SqlCnn = new SqlConnection(strConn);
-						SqlCnn.Open();
-						SqlCommand SqlCmd = new SqlCommand(strSQL,SqlCnn);
-						retorno = SqlCmd.ExecuteScalar();						
-						SqlCnn.Close();
+						using (SqlConnection SqlCnn = new SqlConnection(strConn))
+						{
+							SqlCnn.Open();
+							SqlCommand SqlCmd = new SqlCommand(strSQL,SqlCnn);
+							retorno = SqlCmd.ExecuteScalar();						
+							SqlCnn.Close();
+						}
 						break;
 					case "ora":
-						OracleConnection OraCnn = new OracleConnection(strConn);
-						OraCnn.Open();                      
-						OracleCommand OraCmd = new OracleCommand(strSQL, OraCnn);
-						retorno = OraCmd.ExecuteScalar();
-						OraCnn.Close();
+						using (OracleConnection OraCnn = new OracleConnection(strConn))
+						{
+							OraCnn.Open();                      
+							OracleCommand OraCmd = new OracleCommand(strSQL, OraCnn);
+							retorno = OraCmd.ExecuteScalar();
+							OraCnn.Close();
+						}
                         break;
 				}
 			}
@@ -259,22 +272,26 @@ namespace cylaria.Core
 				switch (db_platform)
 				{
 					case "sql":
-						SqlConnection SqlCnn = new SqlConnection(strConn);
-						SqlCnn.Open();
-						SqlCommand SqlCmd = new SqlCommand(strSQL,SqlCnn);
-						// The single-parameter ExecuteScalar, SelectTable, LoadPage and SP
-						// overloads never check the NText flag, unlike Execute.
-						SqlCmd.Parameters.Add(new SqlParameter(param.ParameterName, param.Value));
-						retorno = SqlCmd.ExecuteScalar();						
-						SqlCnn.Close();
+						using (SqlConnection SqlCnn = new SqlConnection(strConn))
+						{
+							SqlCnn.Open();
+							SqlCommand SqlCmd = new SqlCommand(strSQL,SqlCnn);
+							// The single-parameter ExecuteScalar, SelectTable, LoadPage and SP
+							// overloads never check the NText flag, unlike Execute.
+							SqlCmd.Parameters.Add(new SqlParameter(param.ParameterName, param.Value));
+							retorno = SqlCmd.ExecuteScalar();						
+							SqlCnn.Close();
+						}
 						break;
 					case "ora":
-						OracleConnection OraCnn = new OracleConnection(strConn);
-						OraCnn.Open();                    
-						OracleCommand OraCmd = new OracleCommand(strSQL, OraCnn);
-						OraCmd.Parameters.Add(new OracleParameter(param.ParameterName, param.Value));
-                        retorno = OraCmd.ExecuteScalar();
-						OraCnn.Close();
+						using (OracleConnection OraCnn = new OracleConnection(strConn))
+						{
+							OraCnn.Open();                    
+							OracleCommand OraCmd = new OracleCommand(strSQL, OraCnn);
+							OraCmd.Parameters.Add(new OracleParameter(param.ParameterName, param.Value));
+	                        retorno = OraCmd.ExecuteScalar();
+							OraCnn.Close();
+						}
                         break;
 				}
 			}
@@ -294,22 +311,26 @@ namespace cylaria.Core
 				switch (db_platform)
 				{
 					case "sql":						
-						SqlConnection SqlCnn = new SqlConnection(strConn);
-						SqlCnn.Open();
-						SqlCommand SqlCmd = new SqlCommand(strSQL,SqlCnn);
-						for(int i=0; i<param.Length; i++)
-							SqlCmd.Parameters.Add(new SqlParameter(param[i].ParameterName, param[i].Value));                        
-                        retorno = SqlCmd.ExecuteScalar();						
-						SqlCnn.Close();
+						using (SqlConnection SqlCnn = new SqlConnection(strConn))
+						{
+							SqlCnn.Open();
+							SqlCommand SqlCmd = new SqlCommand(strSQL,SqlCnn);
+							for(int i=0; i<param.Length; i++)
+								SqlCmd.Parameters.Add(new SqlParameter(param[i].ParameterName, param[i].Value));                        
+	                        retorno = SqlCmd.ExecuteScalar();						
+							SqlCnn.Close();
+						}
 						break;
 					case "ora":
-						OracleConnection OraCnn = new OracleConnection(strConn);
-						OraCnn.Open();                       
-						OracleCommand OraCmd = new OracleCommand(strSQL, OraCnn);
-						for(int i=0; i<param.Length; i++)
-							OraCmd.Parameters.Add(new OracleParameter(param[i].ParameterName, param[i].Value));
-                        retorno = OraCmd.ExecuteScalar();
-						OraCnn.Close();
+						using (OracleConnection OraCnn = new OracleConnection(strConn))
+						{
+							OraCnn.Open();                       
+							OracleCommand OraCmd = new OracleCommand(strSQL, OraCnn);
+							for(int i=0; i<param.Length; i++)
+								OraCmd.Parameters.Add(new OracleParameter(param[i].ParameterName, param[i].Value));
+	                        retorno = OraCmd.ExecuteScalar();
+							OraCnn.Close();
+						}
                         break;
 				}
 			}
@@ -329,22 +350,26 @@ namespace cylaria.Core
 				switch (db_platform)
 				{
 					case "sql":					
-						SqlConnection SqlCnn = new SqlConnection(strConn);
-						SqlCnn.Open();
-						SqlCommand SqlCmd = new SqlCommand(strSQL, SqlCnn);
-						// Fill uses the connection that is already open and leaves it open, so the
-						// Close call that follows is still needed.
-						SqlDataAdapter SqlDa = new SqlDataAdapter(SqlCmd);
-						SqlDa.Fill(retorno);
-						SqlCnn.Close();
+						using (SqlConnection SqlCnn = new SqlConnection(strConn))
+						{
+							SqlCnn.Open();
+							SqlCommand SqlCmd = new SqlCommand(strSQL, SqlCnn);
+							// Fill uses the connection that is already open and leaves it open, so the
+							// Close call that follows is still needed.
+							SqlDataAdapter SqlDa = new SqlDataAdapter(SqlCmd);
+							SqlDa.Fill(retorno);
+							SqlCnn.Close();
+						}
 						break;
 					case "ora":
-						OracleConnection OraCnn = new OracleConnection(strConn);
-						OraCnn.Open();
-						OracleCommand OraCmd = new OracleCommand(strSQL, OraCnn);
-						OracleDataAdapter OraDa = new OracleDataAdapter(OraCmd);
-						OraDa.Fill(retorno);
-						OraCnn.Close();
+						using (OracleConnection OraCnn = new OracleConnection(strConn))
+						{
+							OraCnn.Open();
+							OracleCommand OraCmd = new OracleCommand(strSQL, OraCnn);
+							OracleDataAdapter OraDa = new OracleDataAdapter(OraCmd);
+							OraDa.Fill(retorno);
+							OraCnn.Close();
+						}
                         break;
 				}
 			}
@@ -364,24 +389,28 @@ namespace cylaria.Core
 				switch (db_platform)
 				{
 					case "sql":
-						SqlConnection SqlCnn = new SqlConnection(strConn);
-						SqlCnn.Open();
-						SqlCommand SqlCmd = new SqlCommand(strSQL, SqlCnn);
-						SqlDataAdapter SqlDa = new SqlDataAdapter(SqlCmd);
-						// The parameter is added after the adapter is built. This works because
-						// the adapter holds a reference to the same command object, not a copy.
-						SqlCmd.Parameters.Add(new SqlParameter(param.ParameterName, param.Value));
-						SqlDa.Fill(retorno);
-						SqlCnn.Close();
+						using (SqlConnection SqlCnn = new SqlConnection(strConn))
+						{
+							SqlCnn.Open();
+							SqlCommand SqlCmd = new SqlCommand(strSQL, SqlCnn);
+							SqlDataAdapter SqlDa = new SqlDataAdapter(SqlCmd);
+							// The parameter is added after the adapter is built. This works because
+							// the adapter holds a reference to the same command object, not a copy.
+							SqlCmd.Parameters.Add(new SqlParameter(param.ParameterName, param.Value));
+							SqlDa.Fill(retorno);
+							SqlCnn.Close();
+						}
 						break;
 					case "ora":
-						OracleConnection OraCnn = new OracleConnection(strConn);
-						OraCnn.Open();
-						OracleCommand OraCmd = new OracleCommand(strSQL, OraCnn);
-						OraCmd.Parameters.Add(new OracleParameter(param.ParameterName, param.Value));
-						OracleDataAdapter OraDa = new OracleDataAdapter(OraCmd);
-						OraDa.Fill(retorno);
-						OraCnn.Close();
+						using (OracleConnection OraCnn = new OracleConnection(strConn))
+						{
+							OraCnn.Open();
+							OracleCommand OraCmd = new OracleCommand(strSQL, OraCnn);
+							OraCmd.Parameters.Add(new OracleParameter(param.ParameterName, param.Value));
+							OracleDataAdapter OraDa = new OracleDataAdapter(OraCmd);
+							OraDa.Fill(retorno);
+							OraCnn.Close();
+						}
                         break;
 				}
 			}
@@ -401,24 +430,28 @@ namespace cylaria.Core
 				switch (db_platform)
 				{
 					case "sql":						
-						SqlConnection SqlCnn = new SqlConnection(strConn);
-						SqlCnn.Open();
-						SqlCommand SqlCmd = new SqlCommand(strSQL, SqlCnn);
-						for(int i=0; i<param.Length; i++)
-							SqlCmd.Parameters.Add(new SqlParameter(param[i].ParameterName, param[i].Value));
-						SqlDataAdapter SqlDa = new SqlDataAdapter(SqlCmd);
-						SqlDa.Fill(retorno);
-						SqlCnn.Close();
+						using (SqlConnection SqlCnn = new SqlConnection(strConn))
+						{
+							SqlCnn.Open();
+							SqlCommand SqlCmd = new SqlCommand(strSQL, SqlCnn);
+							for(int i=0; i<param.Length; i++)
+								SqlCmd.Parameters.Add(new SqlParameter(param[i].ParameterName, param[i].Value));
+							SqlDataAdapter SqlDa = new SqlDataAdapter(SqlCmd);
+							SqlDa.Fill(retorno);
+							SqlCnn.Close();
+						}
 						break;
 					case "ora":
-						OracleConnection OraCnn = new OracleConnection(strConn);
-						OraCnn.Open();						
-						OracleCommand OraCmd = new OracleCommand(strSQL, OraCnn);
-						for(int i=0; i<param.Length; i++)
-							OraCmd.Parameters.Add(new OracleParameter(param[i].ParameterName, param[i].Value));
-						OracleDataAdapter OraDa = new OracleDataAdapter(OraCmd);
-						OraDa.Fill(retorno);
-						OraCnn.Close();
+						using (OracleConnection OraCnn = new OracleConnection(strConn))
+						{
+							OraCnn.Open();						
+							OracleCommand OraCmd = new OracleCommand(strSQL, OraCnn);
+							for(int i=0; i<param.Length; i++)
+								OraCmd.Parameters.Add(new OracleParameter(param[i].ParameterName, param[i].Value));
+							OracleDataAdapter OraDa = new OracleDataAdapter(OraCmd);
+							OraDa.Fill(retorno);
+							OraCnn.Close();
+						}
                         break;
 				}
 			}
@@ -443,22 +476,26 @@ namespace cylaria.Core
 				switch (db_platform)
 				{
 					case "sql":					
-						SqlConnection SqlCnn = new SqlConnection(strConn);
-						SqlCnn.Open();
-						SqlCommand SqlCmd = new SqlCommand(strSQL, SqlCnn);
-						SqlDataAdapter SqlDa = new SqlDataAdapter(SqlCmd);
-						// The table is named "result" here and "PAGETABLE" in LoadPageSP; callers
-						// that look tables up by name depend on these.
-						SqlDa.Fill(dset, startRecord, page_size, "result");
-						SqlCnn.Close();
+						using (SqlConnection SqlCnn = new SqlConnection(strConn))
+						{
+							SqlCnn.Open();
+							SqlCommand SqlCmd = new SqlCommand(strSQL, SqlCnn);
+							SqlDataAdapter SqlDa = new SqlDataAdapter(SqlCmd);
+							// The table is named "result" here and "PAGETABLE" in LoadPageSP; callers
+							// that look tables up by name depend on these.
+							SqlDa.Fill(dset, startRecord, page_size, "result");
+							SqlCnn.Close();
+						}
 						break;
 					case "ora":
-						OracleConnection OraCnn = new OracleConnection(strConn);
-						OraCnn.Open();
-						OracleCommand OraCmd = new OracleCommand(strSQL, OraCnn);
-						OracleDataAdapter OraDa = new OracleDataAdapter(OraCmd);
-						OraDa.Fill(dset, startRecord, page_size, "result");
-						OraCnn.Close();
+						using (OracleConnection OraCnn = new OracleConnection(strConn))
+						{
+							OraCnn.Open();
+							OracleCommand OraCmd = new OracleCommand(strSQL, OraCnn);
+							OracleDataAdapter OraDa = new OracleDataAdapter(OraCmd);
+							OraDa.Fill(dset, startRecord, page_size, "result");
+							OraCnn.Close();
+						}
                         break;
 				}
 			}
@@ -480,22 +517,26 @@ namespace cylaria.Core
 				switch (db_platform)
 				{
 					case "sql":					
-						SqlConnection SqlCnn = new SqlConnection(strConn);
-						SqlCnn.Open();
-						SqlCommand SqlCmd = new SqlCommand(strSQL, SqlCnn);
-						SqlDataAdapter SqlDa = new SqlDataAdapter(SqlCmd);
-						SqlCmd.Parameters.Add(new SqlParameter(param.ParameterName, param.Value));
-						SqlDa.Fill(dset, startRecord, page_size, "result");
-						SqlCnn.Close();
+						using (SqlConnection SqlCnn = new SqlConnection(strConn))
+						{
+							SqlCnn.Open();
+							SqlCommand SqlCmd = new SqlCommand(strSQL, SqlCnn);
+							SqlDataAdapter SqlDa = new SqlDataAdapter(SqlCmd);
+							SqlCmd.Parameters.Add(new SqlParameter(param.ParameterName, param.Value));
+							SqlDa.Fill(dset, startRecord, page_size, "result");
+							SqlCnn.Close();
+						}
 						break;
 					case "ora":
-						OracleConnection OraCnn = new OracleConnection(strConn);
-						OraCnn.Open();
-						OracleCommand OraCmd = new OracleCommand(strSQL, OraCnn);
-						OraCmd.Parameters.Add(new OracleParameter(param.ParameterName, param.Value));
-						OracleDataAdapter OraDa = new OracleDataAdapter(OraCmd);
-						OraDa.Fill(dset, startRecord, page_size, "result");
-						OraCnn.Close();
+						using (OracleConnection OraCnn = new OracleConnection(strConn))
+						{
+							OraCnn.Open();
+							OracleCommand OraCmd = new OracleCommand(strSQL, OraCnn);
+							OraCmd.Parameters.Add(new OracleParameter(param.ParameterName, param.Value));
+							OracleDataAdapter OraDa = new OracleDataAdapter(OraCmd);
+							OraDa.Fill(dset, startRecord, page_size, "result");
+							OraCnn.Close();
+						}
                         break;
 				}
 			}
@@ -515,24 +556,28 @@ namespace cylaria.Core
 				switch (db_platform)
 				{
 					case "sql":						
-						SqlConnection SqlCnn = new SqlConnection(strConn);
-						SqlCnn.Open();
-						SqlCommand SqlCmd = new SqlCommand(strSQL, SqlCnn);
-						for(int i=0; i<param.Length; i++)
-							SqlCmd.Parameters.Add(new SqlParameter(param[i].ParameterName, param[i].Value));
-						SqlDataAdapter SqlDa = new SqlDataAdapter(SqlCmd);
-						SqlDa.Fill(dset, startRecord, page_size, "result");
-						SqlCnn.Close();
+						using (SqlConnection SqlCnn = new SqlConnection(strConn))
+						{
+							SqlCnn.Open();
+							SqlCommand SqlCmd = new SqlCommand(strSQL, SqlCnn);
+							for(int i=0; i<param.Length; i++)
+								SqlCmd.Parameters.Add(new SqlParameter(param[i].ParameterName, param[i].Value));
+							SqlDataAdapter SqlDa = new SqlDataAdapter(SqlCmd);
+							SqlDa.Fill(dset, startRecord, page_size, "result");
+							SqlCnn.Close();
+						}
 						break;
 					case "ora":
-						OracleConnection OraCnn = new OracleConnection(strConn);
-						OraCnn.Open();						
-						OracleCommand OraCmd = new OracleCommand(strSQL, OraCnn);
-						for(int i=0; i<param.Length; i++)
-							OraCmd.Parameters.Add(new OracleParameter(param[i].ParameterName, param[i].Value));
-						OracleDataAdapter OraDa = new OracleDataAdapter(OraCmd);
-						OraDa.Fill(dset, startRecord, page_size, "result");
-						OraCnn.Close();
+						using (OracleConnection OraCnn = new OracleConnection(strConn))
+						{
+							OraCnn.Open();						
+							OracleCommand OraCmd = new OracleCommand(strSQL, OraCnn);
+							for(int i=0; i<param.Length; i++)
+								OraCmd.Parameters.Add(new OracleParameter(param[i].ParameterName, param[i].Value));
+							OracleDataAdapter OraDa = new OracleDataAdapter(OraCmd);
+							OraDa.Fill(dset, startRecord, page_size, "result");
+							OraCnn.Close();
+						}
                         break;
 				}
 			}
@@ -553,19 +598,21 @@ namespace cylaria.Core
 			try
 			{
 				GetConnection();
-				SqlConnection sqlCnn = new SqlConnection(strConn);
-				sqlCnn.Open();
+				using (SqlConnection sqlCnn = new SqlConnection(strConn))
+				{
+					sqlCnn.Open();
 
-				SqlCommand sqlCmd = new SqlCommand();
-				sqlCmd.Connection = sqlCnn;
-				// With CommandType.StoredProcedure, CommandText holds only the procedure name.
-				// Arguments go in Parameters, not in the text.
-				sqlCmd.CommandType = CommandType.StoredProcedure;
-				sqlCmd.CommandText = storedProcedure;
+					SqlCommand sqlCmd = new SqlCommand();
+					sqlCmd.Connection = sqlCnn;
+					// With CommandType.StoredProcedure, CommandText holds only the procedure name.
+					// Arguments go in Parameters, not in the text.
+					sqlCmd.CommandType = CommandType.StoredProcedure;
+					sqlCmd.CommandText = storedProcedure;
 	
-				SqlDataAdapter sqlDa = new SqlDataAdapter(sqlCmd);
-				sqlDa.Fill(dTable);
-				sqlCnn.Close();
+					SqlDataAdapter sqlDa = new SqlDataAdapter(sqlCmd);
+					sqlDa.Fill(dTable);
+					sqlCnn.Close();
+				}
 			}
 			catch(Exception ex)
 			{
@@ -580,18 +627,20 @@ namespace cylaria.Core
 			try
 			{
 				GetConnection();
-				SqlConnection sqlCnn = new SqlConnection(strConn);
-				sqlCnn.Open();
+				using (SqlConnection sqlCnn = new SqlConnection(strConn))
+				{
+					sqlCnn.Open();
 
-				SqlCommand sqlCmd = new SqlCommand();
-				sqlCmd.Connection = sqlCnn;
-				sqlCmd.CommandType = CommandType.StoredProcedure;
-				sqlCmd.CommandText = storedProcedure;
-				sqlCmd.Parameters.Add( new SqlParameter(param.ParameterName, param.Value) );
+					SqlCommand sqlCmd = new SqlCommand();
+					sqlCmd.Connection = sqlCnn;
+					sqlCmd.CommandType = CommandType.StoredProcedure;
+					sqlCmd.CommandText = storedProcedure;
+					sqlCmd.Parameters.Add( new SqlParameter(param.ParameterName, param.Value) );
 	
-				SqlDataAdapter sqlDa = new SqlDataAdapter(sqlCmd);
-				sqlDa.Fill(dTable);
-				sqlCnn.Close();
+					SqlDataAdapter sqlDa = new SqlDataAdapter(sqlCmd);
+					sqlDa.Fill(dTable);
+					sqlCnn.Close();
+				}
 			}
 			catch(Exception ex)
 			{
@@ -606,21 +655,23 @@ namespace cylaria.Core
 			try
 			{
 				GetConnection();
-				SqlConnection sqlCnn = new SqlConnection(strConn);
-				sqlCnn.Open();
-
-				SqlCommand sqlCmd = new SqlCommand();
-				sqlCmd.Connection = sqlCnn;
-				sqlCmd.CommandType = CommandType.StoredProcedure;
-				sqlCmd.CommandText = storedProcedure;
-				for(int i = 0; i < param.Length; i++)
+				using (SqlConnection sqlCnn = new SqlConnection(strConn))
 				{
-					sqlCmd.Parameters.Add( new SqlParameter(param[i].ParameterName, param[i].Value) );
-				}
+					sqlCnn.Open();
 
-				SqlDataAdapter sqlDa = new SqlDataAdapter(sqlCmd);
-				sqlDa.Fill(dTable);
-				sqlCnn.Close();
+					SqlCommand sqlCmd = new SqlCommand();
+					sqlCmd.Connection = sqlCnn;
+					sqlCmd.CommandType = CommandType.StoredProcedure;
+					sqlCmd.CommandText = storedProcedure;
+					for(int i = 0; i < param.Length; i++)
+					{
+						sqlCmd.Parameters.Add( new SqlParameter(param[i].ParameterName, param[i].Value) );
+					}
+
+					SqlDataAdapter sqlDa = new SqlDataAdapter(sqlCmd);
+					sqlDa.Fill(dTable);
+					sqlCnn.Close();
+				}
 			}
 			catch(Exception ex)
 			{
@@ -635,16 +686,18 @@ namespace cylaria.Core
 			try
 			{
 				GetConnection();
-				SqlConnection sqlCnn = new SqlConnection(strConn);
-				sqlCnn.Open();
+				using (SqlConnection sqlCnn = new SqlConnection(strConn))
+				{
+					sqlCnn.Open();
 
-				SqlCommand sqlCmd = new SqlCommand();
-				sqlCmd.Connection = sqlCnn;
-				sqlCmd.CommandType = CommandType.StoredProcedure;
-				sqlCmd.CommandText = storedProcedure;
-				// Returns rows affected by the procedure, or -1 when it sets NOCOUNT ON.
-				retorno = sqlCmd.ExecuteNonQuery();
-				sqlCnn.Close();
+					SqlCommand sqlCmd = new SqlCommand();
+					sqlCmd.Connection = sqlCnn;
+					sqlCmd.CommandType = CommandType.StoredProcedure;
+					sqlCmd.CommandText = storedProcedure;
+					// Returns rows affected by the procedure, or -1 when it sets NOCOUNT ON.
+					retorno = sqlCmd.ExecuteNonQuery();
+					sqlCnn.Close();
+				}
 			}
 			catch(Exception ex)
 			{
@@ -659,16 +712,18 @@ namespace cylaria.Core
 			try
 			{
 				GetConnection();
-				SqlConnection sqlCnn = new SqlConnection(strConn);
-				sqlCnn.Open();
+				using (SqlConnection sqlCnn = new SqlConnection(strConn))
+				{
+					sqlCnn.Open();
 
-				SqlCommand sqlCmd = new SqlCommand();
-				sqlCmd.Connection = sqlCnn;
-				sqlCmd.CommandType = CommandType.StoredProcedure;
-				sqlCmd.CommandText = storedProcedure;
-				sqlCmd.Parameters.Add( new SqlParameter(param.ParameterName, param.Value) );
-				retorno = sqlCmd.ExecuteNonQuery();
-				sqlCnn.Close();
+					SqlCommand sqlCmd = new SqlCommand();
+					sqlCmd.Connection = sqlCnn;
+					sqlCmd.CommandType = CommandType.StoredProcedure;
+					sqlCmd.CommandText = storedProcedure;
+					sqlCmd.Parameters.Add( new SqlParameter(param.ParameterName, param.Value) );
+					retorno = sqlCmd.ExecuteNonQuery();
+					sqlCnn.Close();
+				}
 			}
 			catch(Exception ex)
 			{
@@ -683,19 +738,21 @@ namespace cylaria.Core
 			try
 			{
 				GetConnection();
-				SqlConnection sqlCnn = new SqlConnection(strConn);
-				sqlCnn.Open();
-
-				SqlCommand sqlCmd = new SqlCommand();
-				sqlCmd.Connection = sqlCnn;
-				sqlCmd.CommandType = CommandType.StoredProcedure;
-				sqlCmd.CommandText = storedProcedure;
-				for(int i = 0; i < param.Length; i++)
+				using (SqlConnection sqlCnn = new SqlConnection(strConn))
 				{
-					sqlCmd.Parameters.Add( new SqlParameter(param[i].ParameterName, param[i].Value) );
+					sqlCnn.Open();
+
+					SqlCommand sqlCmd = new SqlCommand();
+					sqlCmd.Connection = sqlCnn;
+					sqlCmd.CommandType = CommandType.StoredProcedure;
+					sqlCmd.CommandText = storedProcedure;
+					for(int i = 0; i < param.Length; i++)
+					{
+						sqlCmd.Parameters.Add( new SqlParameter(param[i].ParameterName, param[i].Value) );
+					}
+					retorno = sqlCmd.ExecuteNonQuery();
+					sqlCnn.Close();
 				}
-				retorno = sqlCmd.ExecuteNonQuery();
-				sqlCnn.Close();
 			}
 			catch(Exception ex)
 			{
@@ -714,17 +771,19 @@ namespace cylaria.Core
 			try
 			{
 				GetConnection();
-				SqlConnection sqlCnn = new SqlConnection(strConn);
-				sqlCnn.Open();
+				using (SqlConnection sqlCnn = new SqlConnection(strConn))
+				{
+					sqlCnn.Open();
 
-				SqlCommand sqlCmd = new SqlCommand();
-				sqlCmd.Connection = sqlCnn;
-				sqlCmd.CommandType = CommandType.StoredProcedure;
-				sqlCmd.CommandText = storedProcedure;	
+					SqlCommand sqlCmd = new SqlCommand();
+					sqlCmd.Connection = sqlCnn;
+					sqlCmd.CommandType = CommandType.StoredProcedure;
+					sqlCmd.CommandText = storedProcedure;	
 
-				SqlDataAdapter sqlDa= new SqlDataAdapter(sqlCmd);
-				sqlDa.Fill(dset, startRecord, page_size, "PAGETABLE");
-				sqlCnn.Close();
+					SqlDataAdapter sqlDa= new SqlDataAdapter(sqlCmd);
+					sqlDa.Fill(dset, startRecord, page_size, "PAGETABLE");
+					sqlCnn.Close();
+				}
 			}
 			catch(Exception ex)
 			{
@@ -739,18 +798,20 @@ namespace cylaria.Core
 			try
 			{
 				GetConnection();
-				SqlConnection sqlCnn = new SqlConnection(strConn);
-				sqlCnn.Open();
+				using (SqlConnection sqlCnn = new SqlConnection(strConn))
+				{
+					sqlCnn.Open();
 
-				SqlCommand sqlCmd = new SqlCommand();
-				sqlCmd.Connection = sqlCnn;
-				sqlCmd.CommandType = CommandType.StoredProcedure;
-				sqlCmd.CommandText = storedProcedure;	
-				sqlCmd.Parameters.Add( new SqlParameter(param.ParameterName, param.Value) );
+					SqlCommand sqlCmd = new SqlCommand();
+					sqlCmd.Connection = sqlCnn;
+					sqlCmd.CommandType = CommandType.StoredProcedure;
+					sqlCmd.CommandText = storedProcedure;	
+					sqlCmd.Parameters.Add( new SqlParameter(param.ParameterName, param.Value) );
 
-				SqlDataAdapter sqlDa= new SqlDataAdapter(sqlCmd);
-				sqlDa.Fill(dset, startRecord, page_size, "PAGETABLE");
-				sqlCnn.Close();
+					SqlDataAdapter sqlDa= new SqlDataAdapter(sqlCmd);
+					sqlDa.Fill(dset, startRecord, page_size, "PAGETABLE");
+					sqlCnn.Close();
+				}
 			}
 			catch(Exception ex)
 			{
@@ -765,22 +826,24 @@ namespace cylaria.Core
 			try
 			{
 				GetConnection();
-				SqlConnection sqlCnn = new SqlConnection(strConn);
-				sqlCnn.Open();
-
-				SqlCommand sqlCmd = new SqlCommand();
-				sqlCmd.Connection = sqlCnn;
-				sqlCmd.CommandType = CommandType.StoredProcedure;
-				sqlCmd.CommandText = storedProcedure;	
-				//Params
-				for(int i = 0; i < param.Length; i++)
+				using (SqlConnection sqlCnn = new SqlConnection(strConn))
 				{
-					sqlCmd.Parameters.Add( new SqlParameter(param[i].ParameterName, param[i].Value) );
-				}
+					sqlCnn.Open();
 
-				SqlDataAdapter sqlDa = new SqlDataAdapter(sqlCmd);
-				sqlDa.Fill(dset, startRecord, page_size, "PAGETABLE");
-				sqlCnn.Close();
+					SqlCommand sqlCmd = new SqlCommand();
+					sqlCmd.Connection = sqlCnn;
+					sqlCmd.CommandType = CommandType.StoredProcedure;
+					sqlCmd.CommandText = storedProcedure;	
+					//Params
+					for(int i = 0; i < param.Length; i++)
+					{
+						sqlCmd.Parameters.Add( new SqlParameter(param[i].ParameterName, param[i].Value) );
+					}
+
+					SqlDataAdapter sqlDa = new SqlDataAdapter(sqlCmd);
+					sqlDa.Fill(dset, startRecord, page_size, "PAGETABLE");
+					sqlCnn.Close();
+				}
 			}
 			catch(Exception ex)
 			{

@@ -141,13 +141,13 @@ namespace cylaria.Core
 						((SqlCommand)cmd).Parameters.Add (new SqlParameter (param.ParameterName, param.Value));
 					EffRows = ((SqlCommand)cmd).ExecuteNonQuery();
 					break;
-				// The Oracle branches of Execute keep the SQL and parameter names unchanged and
-				// never apply the NText flag, unlike the Select and LoadPage branches, which
-				// convert "@" to ":".
+				// The Oracle branches of Execute never apply the NText flag; like Select and
+				// LoadPage they convert "@" to ":".
 				case "ora" :
 					((OracleCommand)cmd).Parameters.Clear();
 					((OracleCommand)cmd).CommandType = CommandType.Text;
-					((OracleCommand)cmd).CommandText = strSQL;
+					((OracleCommand)cmd).CommandText = strSQL.Replace("@",":");
+					param.ParameterName = param.ParameterName.Replace("@",":");
 					((OracleCommand)cmd).Parameters.Add (new OracleParameter (param.ParameterName, param.Value));
 					EffRows = ((OracleCommand)cmd).ExecuteNonQuery();
 					break;
@@ -191,10 +191,11 @@ namespace cylaria.Core
 				case "ora" :
 					((OracleCommand)cmd).Parameters.Clear();
 					((OracleCommand)cmd).CommandType = CommandType.Text;
-					((OracleCommand)cmd).CommandText = strSQL;
+					((OracleCommand)cmd).CommandText = strSQL.Replace("@",":");
 
 					for (int i =0;i< param.Length;i++)
 					{
+						param[i].ParameterName = param[i].ParameterName.Replace("@",":");
 						((OracleCommand)cmd).Parameters.Add (new OracleParameter (param[i].ParameterName, param[i].Value));
 					}
 					EffRows = ((OracleCommand)cmd).ExecuteNonQuery();

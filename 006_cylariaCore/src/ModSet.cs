@@ -67,9 +67,9 @@ namespace cylaria.Core
 		{
 			if (Update(moduelID, keyword, val) == 0) Insert(moduelID, keyword, val);
 		}
-        public static String GetCacheKey(String key)
+        public static String GetCacheKey(String moduleID, String key)
 		{
-            String cacheKey= "ModSetting_" + PortalUtils.SiteName + key;
+            String cacheKey= "ModSetting_" + PortalUtils.SiteName + "_" + moduleID + "_" + key;
 			return cacheKey;
 		}
 		#endregion

@@ -188,8 +188,8 @@ namespace cylaria.Core
 			get 
 			{
 				string url=System.Web.HttpContext.Current.Request.Url.Host;
-				// Remove "www." in the address
-				url=url.Replace("www.","");
+				// Remove a leading "www." from the address
+				if (url.StartsWith("www.")) url=url.Substring(4);
 				return url;
 			}
 		}

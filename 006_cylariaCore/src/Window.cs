@@ -258,9 +258,8 @@ namespace cylaria.Core
         /// <param name="name">属性名称</param>
         public string GetSetting(string name)
         {
-            // Settings load once per instance and are keyed by the backing field, not WindowID, so
-            // a query-string ID is not picked up here.
-            if (settings == null) settings = SettingController.GetSettingHashTable(_windowID);
+            // Settings load once per instance, for WindowID (read from the query string when unset).
+            if (settings == null) settings = SettingController.GetSettingHashTable(WindowID);
             if (settings.ContainsKey(name)) return settings[name].ToString();
             else return "";
         }
@@ -288,9 +287,8 @@ namespace cylaria.Core
         {
             string moduleid = ModuleID;
 
-            // The cache key is built from the setting key alone, not the module ID, so modules
-            // sharing a key name share one cached value.
-            string cachekey = ModSettingController.GetCacheKey(key);
+            // The cache key holds the module ID, so modules sharing a key name keep their own values.
+            string cachekey = ModSettingController.GetCacheKey(moduleid, key);
             object val = DataCache.GetCache(cachekey);
             if (val != null) return val.ToString();
 

@@ -93,14 +93,13 @@ namespace cylaria.Core
 		}
 
 		/// <summary>
-		/// The cache key is built from the setting key alone, not the module ID, so modules sharing
-		/// a key share one cached value.
+		/// The cache key holds the module ID, so modules sharing a key keep their own values.
 		/// </summary>
 		public string GetModuleSetting(string key)
 		{
 			string moduleid=ModuleID;
 			// First try to load from Cache
-			string cacheKey=ModSettingController.GetCacheKey(key);
+			string cacheKey=ModSettingController.GetCacheKey(moduleid, key);
 			object cache=DataCache.GetCache(cacheKey);
 			if(cache!=null) return cache.ToString();
 
@@ -120,7 +119,7 @@ namespace cylaria.Core
 			ModSettingController controller= new ModSettingController();
 			controller.Save(id, key, val);
 			
-			string cacheKey=ModSettingController.GetCacheKey(key);
+			string cacheKey=ModSettingController.GetCacheKey(id, key);
 			DataCache.RemoveCache(cacheKey);
 		}
 	}
