@@ -49,6 +49,7 @@ namespace cylaria.Tests
             Assert.Contains("<td>RegistedDate</td><td>datetime</td>", cols);
             string sel = b.Submit("btnRun", Form("txtQuery", "SELECT UserName FROM USR_Users WHERE UserName = 'admin'"));
             Assert.Contains("<td>admin</td>", sel);
+            Assert.Contains("/default.css\" rel=\"stylesheet\">", sel);
             Assert.Contains("lblMessage\">1</span>", sel);
             Assert.Contains("lblMessage\">1</span>", b.Submit("btnRun", Form("txtQuery", "UPDATE USR_Users SET Fullname = Fullname WHERE UserName = 'admin'")));
             Assert.StartsWith("near \"SELEC\": syntax error", b.Submit("btnRun", Form("txtQuery", "SELEC nothing")));

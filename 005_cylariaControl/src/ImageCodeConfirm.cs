@@ -38,6 +38,7 @@ namespace cylaria.Control
                     System.Drawing.PointF myPoint = new System.Drawing.PointF(20, 10);
                     g.DrawString(strString, myFont, System.Drawing.Brushes.Crimson, myPoint);
 
+                    myFont.Dispose();
                     myFont = new System.Drawing.Font("Arial", 10);
 
                     Response.ContentType = "image/jpeg";
@@ -45,6 +46,9 @@ namespace cylaria.Control
                     newImage.Save(Response.OutputStream, System.Drawing.Imaging.ImageFormat.Jpeg);
 
                     newImage.Dispose();
+                    image.Dispose();
+                    g.Dispose();
+                    myFont.Dispose();
                     Response.Flush();
                     Response.End();
 

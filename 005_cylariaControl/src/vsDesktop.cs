@@ -16,6 +16,7 @@ namespace cylaria.Control
     {
         private string GetFramePath(string skin, string path)
         {
+            if (path == "") return "";
             skin = skin.Replace("desktop", "frame");
             return skin + path;
         }

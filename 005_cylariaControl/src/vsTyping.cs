@@ -18,10 +18,7 @@ namespace cylaria.Control
 
         private void vsTyping_Load(object sender, System.EventArgs e)
         {
-            if (!Page.IsPostBack)
-            {
-                Page.ClientScript.RegisterClientScriptBlock(typeof(string), "TypeMode", "<script>setTypingMode(1);</script>");
-            }
+            Page.ClientScript.RegisterClientScriptBlock(typeof(string), "TypeMode", "<script>setTypingMode(1);</script>");
         }
     }
 }

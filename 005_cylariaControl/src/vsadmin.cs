@@ -23,6 +23,12 @@ namespace cylaria.Control
             this.Load += new System.EventHandler(vsadmin_Load);
             base.OnInit(e);
         }
+        // The page leaves the static event when it is done, so it can be collected.
+        protected override void OnUnload(EventArgs e)
+        {
+            cylaria.Core.CommonFunction.HtmlHeadAdd -= new System.EventHandler(this.CommonFunction_HtmlHeadAdd);
+            base.OnUnload(e);
+        }
         private string GetAdminPath(string domain)
         {
             string action = Request.QueryString["action"];
@@ -102,16 +108,12 @@ namespace cylaria.Control
         }
         private void vsadmin_Load(object sender, System.EventArgs e)
         {
-            // The shared stylesheet and scripts are added only on the first request; header,
-            // footer, skin stylesheet and admin panel are rebuilt on every request, postbacks
-            // included.
-            if (!this.Page.IsPostBack)
-            {
-                cylaria.Core.CommonFunction.HtmlHeadAdd += new System.EventHandler(this.CommonFunction_HtmlHeadAdd);
-                AddTag("<link href=\"" + UrlProvider.RootFolder + "/default.css\" rel=\"stylesheet\">");
-                AddTag("<script src=\"" + UrlProvider.RootFolder + "/js/commonlib.js\"></script>");
-                AddTag("<script src=\"" + UrlProvider.RootFolder + "/js/unikeyjs/vietuni8.js\"></script>");
-            }
+            // Added tags are not kept across postbacks, so the shared stylesheet and scripts,
+            // header, footer, skin stylesheet and admin panel are rebuilt on every request.
+            cylaria.Core.CommonFunction.HtmlHeadAdd += new System.EventHandler(this.CommonFunction_HtmlHeadAdd);
+            AddTag("<link href=\"" + UrlProvider.RootFolder + "/default.css\" rel=\"stylesheet\">");
+            AddTag("<script src=\"" + UrlProvider.RootFolder + "/js/commonlib.js\"></script>");
+            AddTag("<script src=\"" + UrlProvider.RootFolder + "/js/unikeyjs/vietuni8.js\"></script>");
             AddHeaderFooter();
             // Runs on every request so the dynamically loaded panel exists again on postback.
             AdminArea();

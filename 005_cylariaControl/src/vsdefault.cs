@@ -102,19 +102,25 @@ namespace cylaria.Control
             base.OnInit(e);
         }
 
+        // The page leaves the static events when it is done, so it can be collected.
+        protected override void OnUnload(EventArgs e)
+        {
+            CommonFunction.HtmlTitleChange -= new EventHandler(CommonFunction_HtmlTitleChange);
+            CommonFunction.HtmlHeadAdd -= new EventHandler(CommonFunction_HtmlHeadAdd);
+            base.OnUnload(e);
+        }
+
         private void vsdefault_Load(object sender, EventArgs e)
         {
             try
             {
-                if (!Page.IsPostBack)
-                {
-                    CommonFunction.HtmlTitleChange += new EventHandler(CommonFunction_HtmlTitleChange);
-                    CommonFunction.HtmlHeadAdd += new EventHandler(CommonFunction_HtmlHeadAdd);
+                // Added tags are not kept across postbacks, so every request adds them.
+                CommonFunction.HtmlTitleChange += new EventHandler(CommonFunction_HtmlTitleChange);
+                CommonFunction.HtmlHeadAdd += new EventHandler(CommonFunction_HtmlHeadAdd);
 
-                    AddTag("<link href=\"" + UrlProvider.RootFolder + "/default.css\" rel=\"stylesheet\">");
-                    AddTag("<script src=\"" + UrlProvider.RootFolder + "/js/commonlib.js\"></script>");
-                    AddTag("<script src=\"" + UrlProvider.RootFolder + "/js/unikeyjs/vietuni8.js\"></script>");
-                }
+                AddTag("<link href=\"" + UrlProvider.RootFolder + "/default.css\" rel=\"stylesheet\">");
+                AddTag("<script src=\"" + UrlProvider.RootFolder + "/js/commonlib.js\"></script>");
+                AddTag("<script src=\"" + UrlProvider.RootFolder + "/js/unikeyjs/vietuni8.js\"></script>");
 
                 DesktopArea();
 
