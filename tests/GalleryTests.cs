@@ -42,7 +42,7 @@ namespace cylaria.Tests
             File.WriteAllBytes(Path.Combine(upload, name, "pic.jpg"), Jpeg);
             Browser b = new Browser(site);
             Assert.Contains(">" + name + "</a>", b.Get(Page));
-            string html = Follow(b, "ImageGalery.aspx?cpath=/", name);
+            string html = Follow(b, "ImageGalery.aspx?cpath=%2f", name);
             Assert.Contains(">inner</a>", html);
             Assert.Contains("src=\"/upload/" + name + "/pic.jpg\"", html);
             Assert.Contains("alt=\"pic.jpg\"", html);
@@ -74,7 +74,7 @@ namespace cylaria.Tests
             b.Get(Page);
             Assert.Contains(">" + name + "</a>", b.Submit("btnAdd", new Dictionary<string, string> { { "txtFolderName", name } }));
             Assert.True(Directory.Exists(Path.Combine(upload, name)));
-            Assert.Contains("Delete the folder", Follow(b, "ImageGalery.aspx?action=ImageFolDel&amp;id=/" + name));
+            Assert.Contains("Delete the folder", Follow(b, "ImageGalery.aspx?action=ImageFolDel&amp;id=%2f" + name));
             Assert.DoesNotContain(">" + name + "</a>", b.Submit("btnDelete"));
             Assert.False(Directory.Exists(Path.Combine(upload, name)));
         }
@@ -90,7 +90,7 @@ namespace cylaria.Tests
             Assert.Equal(1, Images(html));
             Assert.Matches("src=\"/upload/" + name + "/[0-9a-f]+\\.jpg\"", html);
             Assert.Single(Directory.GetFiles(Path.Combine(upload, name), "*.jpg"));
-            Assert.Contains("Delete the image", Follow(b, "ImageGalery.aspx?action=ImageFileDel&amp;id=/upload/" + name + "/"));
+            Assert.Contains("Delete the image", Follow(b, "ImageGalery.aspx?action=ImageFileDel&amp;id=%2fupload%2f" + name + "%2f"));
             b.Submit("btnDelete");
             Assert.Empty(Directory.GetFiles(Path.Combine(upload, name)));
             Assert.Equal(0, Images(b.Get(Page + "?cpath=/" + name)));
@@ -121,6 +121,26 @@ namespace cylaria.Tests
             b.Submit("btnDelete");
             Assert.True(File.Exists(Path.Combine(site.DataDir, "site", "web.config")));
             Assert.True(Directory.Exists(upload));
+        }
+
+        [Fact]
+        public void ListsNoFolderOrImageOutsideUpload()
+        {
+            string name = Unique("outside");
+            Directory.CreateDirectory(Path.Combine(site.DataDir, "site", name, "inner"));
+            File.WriteAllBytes(Path.Combine(site.DataDir, "site", name, "pic.jpg"), Jpeg);
+            string html = new Browser(site).Get(Page + "?cpath=/../" + name);
+            Assert.StartsWith("Folder not found", html);
+            Assert.DoesNotContain(">inner</a>", html);
+            Assert.Equal(0, Images(html));
+        }
+
+        [Fact]
+        public void LoadsOnlyTheGalleryScreensAsAction()
+        {
+            string html = new Browser(site).Get(Page + "?action=../controls/vspaging");
+            Assert.StartsWith("Invalid action", html);
+            Assert.DoesNotContain("tblPaging", html);
         }
     }
 }

@@ -101,7 +101,7 @@ namespace cylaria.ImageGalery
 					String imgpath=related_path + "/" + imgname;
 					imgpath=ResolveUrl(imgpath);
 					String jsScript="javascript:doSelect('"+imgpath+"');";
-					String del_url_div="ImageGalery.aspx?action=ImageFileDel&id="+imgpath;
+					String del_url_div="ImageGalery.aspx?action=ImageFileDel&id="+Server.UrlEncode(imgpath);
 					// add new <img> node
 					XmlElement node = doc.CreateElement("img");
 					CommonFunction.AddNode (doc, node, "imgname", imgname);
@@ -140,6 +140,11 @@ namespace cylaria.ImageGalery
 						cpath=Request.QueryString["cpath"];
 					String physicalPath=ROOT_FOLDER + cpath;
 					String serverpath=Server.MapPath(physicalPath);
+					if (cpath.Length>0 && !IsInUploadFolder(serverpath))
+					{
+						Response.Write("Folder not found");
+						return;
+					}
 					System.IO.DirectoryInfo dinfo=new System.IO.DirectoryInfo(serverpath);
 					System.IO.FileInfo[] files=dinfo.GetFiles();
 					// sort files 

@@ -27,12 +27,12 @@ namespace cylaria.ImageGalery
 		
 		private XmlElement CreateFolder(String foldername,String cpath, XmlDocument doc)
 		{
-			String folderlink="ImageGalery.aspx?cpath="+cpath+"/"+foldername;
+			String folderlink="ImageGalery.aspx?cpath="+Server.UrlEncode(cpath+"/"+foldername);
 			if (foldername=="..")				
 			{
-				folderlink="ImageGalery.aspx?cpath="+cpath;
+				folderlink="ImageGalery.aspx?cpath="+Server.UrlEncode(cpath);
 			}
-			String delfolderlink="ImageGalery.aspx?action=ImageFolDel&id="+cpath+"/"+foldername;
+			String delfolderlink="ImageGalery.aspx?action=ImageFolDel&id="+Server.UrlEncode(cpath+"/"+foldername);
 			
 			XmlElement node;
 			node = doc.CreateElement("folder");
@@ -101,6 +101,11 @@ namespace cylaria.ImageGalery
 					if (Request.QueryString["cpath"]!=null)				
 						cpath=Request.QueryString["cpath"];
 					String targetfolders=Server.MapPath("~/upload/"+cpath);
+					if (cpath.Length>0 && !IsInUploadFolder(targetfolders))
+					{
+						Response.Write("Folder not found");
+						return;
+					}
 					String[] folders=Directory.GetDirectories(targetfolders);
 					for(int i=0;i<folders.Length;i++)
 					{
@@ -167,6 +172,11 @@ namespace cylaria.ImageGalery
 					if (Request.QueryString["cpath"]!=null)				
 						cpath=Request.QueryString["cpath"];
 					String targetfolders=Server.MapPath("~/upload/"+cpath);
+					if (cpath.Length>0 && !IsInUploadFolder(targetfolders))
+					{
+						Response.Write("Folder not found");
+						return;
+					}
 					String[] folders=Directory.GetDirectories(targetfolders);
 					for(int i=0;i<folders.Length;i++)
 					{

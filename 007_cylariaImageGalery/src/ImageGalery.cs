@@ -28,6 +28,11 @@ namespace cylaria.ImageGalery
 				{
 					tbl.Visible=false;
 					String control_name = Request.QueryString["action"];
+					if (control_name.IndexOfAny(new char[] {'/', '\\'}) >= 0)
+					{
+						Response.Write("Invalid action");
+						return;
+					}
 					UserControl ctrl = (UserControl) LoadControl(control_name + ".ascx");
 					ph.Controls.Add(ctrl);
 				}
