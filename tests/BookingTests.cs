@@ -79,13 +79,16 @@ namespace cylaria.Tests
             return code;
         }
 
-        /// <summary>A visitor fills the form holding the control "key" and clicks "button"; gives the browser and the new mail.</summary>
-        private Browser Book(string key, string button, Dictionary<string, string> fields, out string[] mails, Browser b = null)
+        /// <summary>
+        /// A visitor fills the form holding the control "key" and clicks "button", typing the given code or else the
+        /// code read from a new image; gives the browser and the new mail.
+        /// </summary>
+        private Browser Book(string key, string button, Dictionary<string, string> fields, out string[] mails, Browser b = null, string code = null)
         {
             b = b ?? new Browser(site);
             b.Get(Desk);
             string prefix = b.Name(key).Substring(0, b.Name(key).Length - key.Length);
-            string code = ReadCode(b).ToLower();
+            code = code ?? ReadCode(b).ToLower();
             Dictionary<string, string> form = new Dictionary<string, string> { { prefix + "txtCodeConfirm", code } };
             foreach (KeyValuePair<string, string> p in fields) form[prefix + p.Key] = p.Value;
             int before = site.Mails().Length;
@@ -133,6 +136,36 @@ namespace cylaria.Tests
                 "txtReturn", "24/12/2026", "ddlTravelers", "3"), out string[] mails);
             AssertBooked(b, mails, "Flight booking by", "<td>Hue</td>", "<td>Vinh</td>", "<td>20/12/2026</td>",
                 "<td>24/12/2026</td>", "<td>3</td>");
+        }
+
+        [Fact]
+        public void TourBookingTakesTheCodeOfALoadedImageOnlyOnce()
+        {
+            Dictionary<string, string> tour = Form("txtGuestName", "Ann", "txtEmail", "ann@example.com", "txtDetail", "Two days");
+            Browser b = Book("radGuestType", "btnSubmit", tour, out string[] mails, null, "");
+            Assert.Contains("The text you have enter is not corrected!", b.Html);
+            Assert.Empty(mails);
+            string code = ReadCode(b);
+            Book("radGuestType", "btnSubmit", tour, out mails, b, code);
+            Assert.Single(mails);
+            Book("radGuestType", "btnSubmit", tour, out mails, b, code);
+            Assert.Contains("The text you have enter is not corrected!", b.Html);
+            Assert.Empty(mails);
+        }
+
+        [Fact]
+        public void FlightBookingWhoseMailFailsShowsTheFailureOnTheForm()
+        {
+            Browser a = site.SignedIn();
+            Save(a, 2, "nobody");
+            try
+            {
+                Browser b = Book("btnBook", "btnBook", Form(), out string[] mails);
+                Assert.Equal(Desk, new Uri(b.Url).AbsolutePath);
+                Assert.StartsWith("Invalid e-mail address: 'nobody'.", b.Html);
+                Assert.Empty(mails);
+            }
+            finally { Save(a, 0, MailTo); }
         }
 
         [Fact]

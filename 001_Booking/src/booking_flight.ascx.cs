@@ -71,14 +71,12 @@ namespace Booking
                 return  false;
 
             }
-            if (Session["CODECONFIRM"] != null)
+            string s1 = Convert.ToString(Session["CODECONFIRM"]);
+            Session.Remove("CODECONFIRM");
+            if (s1 == "" || s1 != txtCodeConfirm.Text.ToUpper())
             {
-                string s1 = Session["CODECONFIRM"].ToString();
-                if (s1 != txtCodeConfirm.Text.ToUpper())
-                {
-                    this.lblMessage.Text = "The text you have enter is not corrected! Please try again.";
-                    return false;
-                }
+                this.lblMessage.Text = "The text you have enter is not corrected! Please try again.";
+                return false;
             }
             return true;
         }
@@ -101,7 +99,7 @@ namespace Booking
                     {
                         CommonFunction.SendMail(mailTo, "Flight booking by " + PortalUtils.SiteName, contents);
                     }
-                    catch { }
+                    catch (Exception ex) { Response.Write(ex.Message); return; }
                     Session["msg"] = contents;
 
                     Response.Redirect(UrlProvider.AdminUrl("booking", "message"));

@@ -43,7 +43,7 @@ namespace Booking
                 ddlMonthAr.Items.Add(new ListItem(i.ToString(), i.ToString()));
                 ddlMonthDep.Items.Add(new ListItem(i.ToString(), i.ToString()));
             }
-            for (int i = 1970; i < 2031; i++)
+            for (int i = 1970; i < Math.Max(2031, DateTime.Now.Year + 2); i++)
             {
                 ddlYearAr.Items.Add(new ListItem(i.ToString(), i.ToString()));
                 ddlYearDep.Items.Add(new ListItem(i.ToString(), i.ToString()));
@@ -107,14 +107,12 @@ namespace Booking
                 return false;
             }
 
-            if (Session["CODECONFIRM"] != null)
+            string s1 = Convert.ToString(Session["CODECONFIRM"]);
+            Session.Remove("CODECONFIRM");
+            if (s1 == "" || s1 != txtCodeConfirm.Text.ToUpper())
             {
-                string s1 = Session["CODECONFIRM"].ToString();
-                if (s1 != txtCodeConfirm.Text.ToUpper())
-                {
-                    this.lblMessage.Text = "The text you have enter is not corrected! Please try again.";
-                    return false;
-                }
+                this.lblMessage.Text = "The text you have enter is not corrected! Please try again.";
+                return false;
             }
             return true;
         }

@@ -44,14 +44,12 @@ namespace Booking
                 this.lblMessage.Text = "Guest Name canot leave blank!";
                 return false;
             }
-            if (Session["CODECONFIRM"] != null)
+            string s1 = Convert.ToString(Session["CODECONFIRM"]);
+            Session.Remove("CODECONFIRM");
+            if (s1 == "" || s1 != txtCodeConfirm.Text.ToUpper())
             {
-                string s1 = Session["CODECONFIRM"].ToString();
-                if (s1 != txtCodeConfirm.Text.ToUpper())
-                {
-                    this.lblMessage.Text = "The text you have enter is not corrected! Please try again.";
-                    return false;
-                }
+                this.lblMessage.Text = "The text you have enter is not corrected! Please try again.";
+                return false;
             }
             return true ;
         }
