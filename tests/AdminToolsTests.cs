@@ -67,6 +67,9 @@ namespace cylaria.Tests
             Assert.Contains("<tr><td>" + DateTime.Today.AddDays(-1).ToString("dd-MM") + "</td><td>0</td><td>0</td></tr>", html);
             Match m = Regex.Match(html, "<trclass=\"odd\"><td>" + DateTime.Today.ToString("dd-MM") + "</td><td>(\\d+)</td><td>(\\d+)</td>");
             Assert.True(int.Parse(m.Groups[1].Value) >= 1 && int.Parse(m.Groups[2].Value) >= 1, html);
+            b.PostBack(Regex.Match(b.Html, "__doPostBack\\('([^']*cldFrom)'").Groups[1].Value, Form("__EVENTARGUMENT", today.ToString()));
+            html = Regex.Replace(b.Submit("btnRun"), "\\s+", "");
+            Assert.Matches("<th>Registrations</th></tr><tr><td>" + DateTime.Today.ToString("dd-MM") + "</td><td>\\d+</td><td>\\d+</td></tr></table>", html);
         }
 
         [Fact]

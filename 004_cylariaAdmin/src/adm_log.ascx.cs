@@ -49,7 +49,7 @@ namespace cylaria.Admin
         {
             DateTime fromdate = cldFrom.SelectedDate;
             DateTime todate   = cldTo.SelectedDate;
-            if (fromdate >= todate) return null;
+            if (fromdate > todate) return null;
 
             DataTable dr = this.LoadRegisters(fromdate,todate);
             XmlDocument doc = new XmlDocument();
@@ -92,6 +92,7 @@ namespace cylaria.Admin
             if (!this.Page.IsPostBack)
             {
                 cldFrom.SelectedDate = System.DateTime.Now;
+                cldTo.SelectedDate = System.DateTime.Now;
             }
         }
 	}
