@@ -125,6 +125,7 @@ namespace cylaria.Tests
             Assert.Contains(">mdta</a>", b.Html);
             b.Get("/module/domainedit/mdt/" + id + "/admin.aspx");
             Assert.DoesNotContain("mdtc", b.Submit("btnDelete"));
+            Assert.Contains("lblModuleID\">&lt;b&gt;mdt</span>", b.Get("/module/domainedit/%3Cb%3Emdt/admin.aspx"));
         }
 
         [Fact]
@@ -141,6 +142,9 @@ namespace cylaria.Tests
             Assert.Contains("selected=\"selected\" value=\"" + Edit + "\"", b.Html);
             b.Submit("btnSave", Form("txtKeyword", "shown"));
             Assert.Contains("shown</a></td><td>" + View + "</td><td>" + Edit + "</td>", Flat(b.Html));
+            b.Sql("UPDATE SYS_Action SET ControlPath='/Desktops/Gone.ascx' WHERE Keyword='shown'");
+            b.Get(Regex.Match(b.Get("/module/view/mat/admin.aspx"), "href=\"([^\"]*)\">shown<").Groups[1].Value);
+            Assert.Contains("shown</a></td><td>/Desktops/Gone.ascx</td><td>" + Edit + "</td>", Flat(b.Submit("btnSave")));
             b.Get(Regex.Match(b.Html, "href=\"([^\"]*)\">shown<").Groups[1].Value);
             Assert.DoesNotContain("shown", b.Submit("btnDelete"));
         }
@@ -158,7 +162,7 @@ namespace cylaria.Tests
         }
 
         [Fact]
-        public void WindowPropertiesEditTitleAndFrame()
+        public void WindowPropertiesEditTitleAndFrameSaveRefusedToVisitor()
         {
             Browser b = Desktop("prt");
             string id = Regex.Match(Add(b, "prt", "LeftPanel"), "\\d+").Value;
@@ -166,6 +170,13 @@ namespace cylaria.Tests
             b.Submit("btnSave", Form("txtTitle", "Props title", "chkUseFrame", "on", "ddlFramePath", "frame.ascx"));
             Assert.EndsWith("/prt/default.aspx", b.Url);
             Assert.Matches("frame_title\"><span[^>]*>Props title</span>", b.Html);
+            NewModule(b, "mwp");
+            NewAction(b, NewDomain(b, "mwp", "wpd"), "props");
+            b.Sql("UPDATE SYS_Action SET ControlPath='/portal/module/module_window.ascx' WHERE Keyword='props'");
+            Browser visitor = new Browser(site);
+            visitor.Get("/wpd/props/" + id + "/admin.aspx");
+            visitor.Submit("btnSave", Form("txtTitle", "Visitor title"));
+            Assert.Equal("1:Props title", b.Sql("SELECT Title FROM SYS_Window WHERE ID=" + id));
         }
 
         [Fact]

@@ -185,6 +185,10 @@ namespace cylaria.Module
                         int actionID = Convert.ToInt32(Request.QueryString["catID"]);
                         ActionController ctrl = new ActionController();
                         ActionInfo action = ctrl.Load(actionID);
+                        if (ddlControlPath.Items.FindByValue(action.ControlPath) == null)
+                            ddlControlPath.Items.Add(new ListItem(action.ControlPath, action.ControlPath));
+                        if (ddlSettingPath.Items.FindByValue(action.SettingPath) == null)
+                            ddlSettingPath.Items.Add(new ListItem(action.SettingPath, action.SettingPath));
                         ddlControlPath.SelectedValue = action.ControlPath;
                         ddlSettingPath.SelectedValue = action.SettingPath;
                         txtKeyword.Text = action.Keyword;

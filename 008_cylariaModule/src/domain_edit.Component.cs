@@ -55,15 +55,13 @@ namespace cylaria.Module
 
                 DomainController ctrl = new DomainController();
 
-                if (Request.QueryString["catID"] != null)
+                if (ctrl.CheckExist(domain.ID, domain.Keyword))
                 {
-                    if (ctrl.CheckExist(domain.ID, domain.Keyword))
-                    {
-                        Response.Write("Domain is already exist, try another keyword");
-                        return;
-                    }
-                    ctrl.Update(domain);
+                    Response.Write("Domain is already exist, try another keyword");
+                    return;
                 }
+                if (Request.QueryString["catID"] != null)
+                    ctrl.Update(domain);
                 else
                     ctrl.Insert(domain);
 
@@ -105,7 +103,7 @@ namespace cylaria.Module
                     if (Request.QueryString["ID"] == null)
                         return;
 
-                    lblModuleID.Text = Request.QueryString["ID"];
+                    lblModuleID.Text = HttpUtility.HtmlEncode(Request.QueryString["ID"]);
 
                     //Neu khac null, trog che do chinh sua
 

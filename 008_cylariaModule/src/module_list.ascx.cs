@@ -40,8 +40,14 @@ namespace cylaria.Module
             StreamReader sr = new StreamReader(file);
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
-            xmlDoc.Load(sr);
-            sr.Close();
+            try
+            {
+                xmlDoc.Load(sr);
+            }
+            finally
+            {
+                sr.Close();
+            }
             return xmlDoc;
         }
         private void btnImport_Click(object sender, EventArgs e)

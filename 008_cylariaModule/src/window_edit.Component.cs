@@ -42,6 +42,11 @@ namespace cylaria.Module
         {
             try
             {
+                if (!Authenticate.IsAdmin)
+                {
+                    Response.Write("You have not enough rith to acces this action");
+                    return;
+                }
                 int winID = Convert.ToInt32(Request.QueryString["id"]);
 
                 string sqlCmd = "update sys_window set title=@title, useframe=@useframe, framepath=@framepath where id=@id";

@@ -96,6 +96,7 @@ namespace cylaria.Module
             {
                 tnx.Rollback();
                 string s = ex.Message;
+                throw;
             }
         }
 
