@@ -154,6 +154,7 @@ namespace cylaria.Tests
         {
             Browser b = Desktop("pat");
             Assert.Matches("ddlPanel\">\\s*<option value=\"LeftPanel\">\\w+</option>\\s*<option value=\"CenterPanel\">\\w+</option>\\s*<option value=\"RightPanel\">", b.Get("/pat/default.aspx"));
+            Assert.Contains("/default.css\" rel=\"stylesheet\">", b.PostBack("ddlModule", Form("ddlModule", "DocumentHtml")));
             Assert.Matches("^L: C: R:\\d+,$", Add(b, "pat", "RightPanel"));
             b.Submit("btnAdmin");
             Assert.EndsWith("/admin/functions/admin.aspx", b.Url);
