@@ -109,6 +109,10 @@ namespace cylaria.Tests
             b.Submit("btnImport", Form("ddlDefinions", Regex.Match(b.Html, "value=\"([^\"]*/mdf\\.xml)\"").Groups[1].Value));
             Assert.Contains("<a href=\"/module/view/mdf/admin.aspx\">mdf</a>", b.Get("/module/list/admin.aspx"));
             Assert.Matches(">mdfd</a>.*show</a></td><td>" + View + "</td>", Flat(b.Get("/module/view/mdf/admin.aspx")));
+            b.Sql("UPDATE SYS_Action SET ControlPath='/portal/module/module_view.ascx' WHERE Keyword='show'");
+            Browser visitor = new Browser(site);
+            visitor.Get("/mdfd/show/mdf/admin.aspx");
+            Assert.DoesNotContain("File generate", visitor.Submit("btnGenDef"));
         }
 
         [Fact]

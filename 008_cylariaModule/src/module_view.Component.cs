@@ -47,6 +47,11 @@ namespace cylaria.Module
         {
             try
             {
+                if (!Authenticate.IsAdmin)
+                {
+                    Response.Write("You have not enough rith to acces this action");
+                    return;
+                }
                 GenDefinition gen = new GenDefinition();
 
                 string moduleID = Request.QueryString["ID"];
