@@ -40,10 +40,16 @@ namespace cylaria.Tests
             ready = true;
         }
 
+        /// <summary>Opens the setting screen of the n-th booking window; gives its page.</summary>
+        private string Setting(Browser a, int n)
+        {
+            return a.Get(Regex.Matches(a.Get(Desk), "href=\"(/module/windowsetting/[^\"]*)\"")[n].Groups[1].Value);
+        }
+
         /// <summary>Opens the setting screen of the n-th booking window and saves mailto; gives the page reached.</summary>
         private string Save(Browser a, int n, string mailTo)
         {
-            a.Get(Regex.Matches(a.Get(Desk), "href=\"(/module/windowsetting/[^\"]*)\"")[n].Groups[1].Value);
+            Setting(a, n);
             a.Submit("btnSave", Form("txtMailTo", mailTo));
             return a.Url;
         }
@@ -174,8 +180,7 @@ namespace cylaria.Tests
             Browser a = site.SignedIn();
             Save(a, 1, "");
             Assert.Equal(Desk, new Uri(Save(a, 1, "desk@example.com")).AbsolutePath);
-            a.Get(Regex.Matches(a.Get(Desk), "href=\"(/module/windowsetting/[^\"]*)\"")[2].Groups[1].Value);
-            Assert.Matches("value=\"desk@example.com\"[^>]*txtMailTo", a.Html);
+            Assert.Matches("value=\"desk@example.com\"[^>]*txtMailTo", Setting(a, 2));
             Save(a, 0, MailTo);
         }
 
@@ -191,7 +196,7 @@ namespace cylaria.Tests
             string other = "/module/windowsetting/" + ids[ids.Length - 2] + "/" + ids[ids.Length - 1] + "/admin.aspx";
             a.Get(other);
             a.Submit("btnSave", Form("txtMailTo", "other@example.com"));
-            Assert.Matches("value=\"" + MailTo + "\"[^>]*txtMailTo", a.Get(Regex.Match(a.Get(Desk), "href=\"(/module/windowsetting/[^\"]*)\"").Groups[1].Value));
+            Assert.Matches("value=\"" + MailTo + "\"[^>]*txtMailTo", Setting(a, 0));
             Assert.Matches("value=\"other@example.com\"[^>]*txtMailTo", a.Get(other));
         }
 
