@@ -27,7 +27,6 @@ namespace cylaria.Core
 		{
 			// Must run first: it fills strConn and db_platform, which the switch below depends on.
 			GetConnection ();							// Gets connection.
-			string db_platform = this.db_platform;
             		
 			// With any other platform string, conn and cmd stay null and later calls do nothing or
 			// throw.
@@ -55,7 +54,7 @@ namespace cylaria.Core
 		{
 			DataFactory.GetConnection ();							// Call static method GetConnection from the DataFactory class.
 			strConn = DataFactory.ConnectionString;				// Assign a value connection to the strConn.
-			db_platform = DataFactory.DBPlatform;				// Assign a value DBvendor to the db_type.
+			db_platform = DataFactory.DBPlatform;				// Assign a value DBvendor to the db_platform.
 		}
 
 		/// <summary>
