@@ -21,7 +21,7 @@ namespace cylaria.Core
 		}
 
 		/// <summary>
-		/// One shared writer per day, cached for 24*60. The cache key uses today's date, so the
+		/// One shared writer per day, cached with a one-day sliding expiry. The cache key uses today's date, so the
 		/// first call on a new day starts a new writer filled from that day's file.
 		/// </summary>
 		public static LogWriter Load()
@@ -34,7 +34,7 @@ namespace cylaria.Core
 			{
 				LogWriter w=new LogWriter();
 				w.Clients.LoadDate(w.TheDate);
-				DataCache.SetCache(cacheKey, w, 24*60);
+				DataCache.SetCache(cacheKey, w, DataCache.MINUTES_OF_DAY);
 				return w;
 			}
 
@@ -60,7 +60,7 @@ namespace cylaria.Core
 		}
 
 		/// <summary>
-		/// The path is built from RootFolder only, not mapped with Server.MapPath as LoadFile does.
+		/// The path is virtual; CommonFunction.WriteXML maps it with Server.MapPath, as LoadFile does.
 		/// </summary>
 		private void WriteToFile(XmlDocument doc)
 		{
