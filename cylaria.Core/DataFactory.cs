@@ -50,7 +50,7 @@ namespace cylaria.Core
 				db_platform = HttpContext.Current.Application["db_platform"].ToString();
 
 			// A null from AppSettings (missing key) leaves strConn null and stores null in
-			// Application, so the next call reads the config file again and nothing is cached.
+			// Application; null is not "", so later calls do not read the config file again.
 			if (strConn == "")
 			{
 				strConn = WebConfigurationManager.AppSettings["ConnectionString"];
@@ -354,8 +354,8 @@ namespace cylaria.Core
 						{
 							SqlCnn.Open();
 							SqlCommand SqlCmd = new SqlCommand(strSQL, SqlCnn);
-							// Fill uses the connection that is already open and leaves it open, so the
-							// Close call that follows is still needed.
+							// Fill uses the connection that is already open and leaves it open; the
+							// Close call that follows closes it.
 							SqlDataAdapter SqlDa = new SqlDataAdapter(SqlCmd);
 							SqlDa.Fill(retorno);
 							SqlCnn.Close();
@@ -481,8 +481,7 @@ namespace cylaria.Core
 							SqlCnn.Open();
 							SqlCommand SqlCmd = new SqlCommand(strSQL, SqlCnn);
 							SqlDataAdapter SqlDa = new SqlDataAdapter(SqlCmd);
-							// The table is named "result" here and "PAGETABLE" in LoadPageSP; callers
-							// that look tables up by name depend on these.
+							// The table is named "result" here and "PAGETABLE" in LoadPageSP.
 							SqlDa.Fill(dset, startRecord, page_size, "result");
 							SqlCnn.Close();
 						}
