@@ -69,8 +69,8 @@ namespace cylaria.Core
 			return doc;
 		}
 		/// <summary>
-		/// Returns null when that day's file does not exist, and LoadDate then leaves the
-		/// collection empty.
+		/// Returns null when that day's file does not exist, and LoadDate then adds nothing to the
+		/// collection.
 		/// </summary>
 		private XmlDocument LoadFile(DateTime d)
 		{
