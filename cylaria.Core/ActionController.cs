@@ -133,22 +133,22 @@ namespace cylaria.Core
 		/// </summary>
 		public ActionInfo Converting(System.Data.DataRow row)
 		{
-			ActionInfo obj=null;
+			ActionInfo action=null;
 			try
 			{
-				obj=new ActionInfo();
-				obj.ID=(int) row["ID"];
-				obj.Keyword=(string)row["Keyword"];
-				obj.DomainID=(int)row["DomainID"];
-				obj.ControlPath=(string)row["ControlPath"];
-				obj.SettingPath=(string)row["SettingPath"];
-				obj.IsView=Convert.ToBoolean(row["IsView"]);
+				action=new ActionInfo();
+				action.ID=(int) row["ID"];
+				action.Keyword=(string)row["Keyword"];
+				action.DomainID=(int)row["DomainID"];
+				action.ControlPath=(string)row["ControlPath"];
+				action.SettingPath=(string)row["SettingPath"];
+				action.IsView=Convert.ToBoolean(row["IsView"]);
 			}
 			catch(Exception ex)
 			{
 				throw ex;
 			}
-			return obj;
+			return action;
 		}
 		#endregion
 		/// <summary>
@@ -191,19 +191,19 @@ namespace cylaria.Core
 		/// </summary>
 		public ActionInfo LoadByKeyword(string keyword)
 		{
-			ActionInfo obj=null;;
+			ActionInfo action=null;;
 			try
 			{
 				string script="SELECT * FROM SYS_Action where Keyword=@Keyword";
 				DataParameter param=new DataParameter("@Keyword",keyword);
 				DataTable tbl=DataFactory.SelectTable(script,param);
-				if(tbl.Rows.Count>0) obj=Converting(tbl.Rows[0]);
+				if(tbl.Rows.Count>0) action=Converting(tbl.Rows[0]);
 			}
 			catch(Exception ex)
 			{
 				throw ex;
 			}
-			return obj;
+			return action;
 		}
 	}
 }

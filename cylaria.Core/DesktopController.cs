@@ -225,7 +225,7 @@ namespace cylaria.Core
         /// Clears IsHome on every page of the site, then sets it on the named page, so at most one
         /// page per site stays marked.
         /// </summary>
-        public void SetHomePage(string deskID, string sitename)
+        public void SetHomePage(string desktopName, string sitename)
         {
         DataTransaction trans = new DataTransaction();
         try
@@ -236,7 +236,7 @@ namespace cylaria.Core
          trans.Execute(sql,pram);
 
          sql="UPDATE SYS_Desktop SET IsHome=1 WHERE DesktopName=@DesktopName AND SiteName=@SiteName";
-         DataParameter[] pram2 = { new DataParameter("@DesktopName",deskID), new DataParameter("@SiteName",sitename) };
+         DataParameter[] pram2 = { new DataParameter("@DesktopName",desktopName), new DataParameter("@SiteName",sitename) };
          trans.Execute(sql,pram2);
 
          trans.Commit();

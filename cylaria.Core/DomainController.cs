@@ -183,11 +183,11 @@ namespace cylaria.Core
             string sql = "select count(id) from SYS_Domain where (ID<>@ID) AND (Keyword=@Keyword)";
             DataParameter[] pram = {	new DataParameter("@ID", id),
 											new DataParameter("@Keyword", keyword)};
-            object obj = DataFactory.ExecuteScalar(sql, pram);
+            object count = DataFactory.ExecuteScalar(sql, pram);
             // ExecuteScalar may return null; that is treated as no match.
-            if (obj != null)
+            if (count != null)
             {
-                if (Convert.ToInt32(obj) > 0)
+                if (Convert.ToInt32(count) > 0)
                     return true;
             }
             return false;

@@ -105,11 +105,11 @@ namespace cylaria.Core
 				if(HttpContext.Current.Application["adminpage"]!=null)
 					return HttpContext.Current.Application["adminpage"].ToString();
 				
-				string projector=System.Web.Configuration.WebConfigurationManager.AppSettings["adminpage"].ToString();
+				string adminPage=System.Web.Configuration.WebConfigurationManager.AppSettings["adminpage"].ToString();
 
 				// Set url point  into Applicateion["adminpage"] aginst of continues reading from web.confg
-				HttpContext.Current.Application["adminpage"] = projector;
-				return  projector;
+				HttpContext.Current.Application["adminpage"] = adminPage;
+				return  adminPage;
 			}
 		}
 		
