@@ -296,7 +296,7 @@ namespace cylaria.Core
                 }
 
                 // cache it
-                DataCache.SetCache(DesktopCollectionCacheKey, desktopCollection, 43200);
+                DataCache.SetCache(DesktopCollectionCacheKey, desktopCollection, DataCache.MINUTES_OF_MONTH);
                 return desktopCollection;
             }
         }
