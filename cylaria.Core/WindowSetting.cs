@@ -12,8 +12,8 @@ namespace cylaria.Core
 		private System.Collections.Hashtable settings=null;
 
 		/// <summary>
-		/// InitializeComponent must run before base.OnInit so the Load handler is attached before
-		/// the control's Load fires.
+		/// InitializeComponent attaches the Load handler during Init, so it is in place before the
+		/// control's Load fires.
 		/// </summary>
 		override protected void OnInit(EventArgs e)
 		{
@@ -58,7 +58,7 @@ namespace cylaria.Core
 			if(settings==null)
 				settings=SettingController.GetSettingHashTable(_windowID);
 			if(settings.ContainsKey(name))
-				return settings[(object) name].ToString();
+				return settings[name].ToString();
 			else
 				return "";
 
