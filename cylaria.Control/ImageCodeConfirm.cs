@@ -18,11 +18,11 @@ namespace cylaria.Control
             {
                 try
                 {
-                    string strString = CommonFunction.GetGuid().Substring(0, 4).ToUpper();
-                    Session["CODECONFIRM"] = strString;
+                    string code = CommonFunction.GetGuid().Substring(0, 4).ToUpper();
+                    Session["CODECONFIRM"] = code;
 
-                    int strImageWidth = 200;
-                    int strImageHeight = 60;
+                    int imageWidth = 200;
+                    int imageHeight = 60;
 
                     Random newRandom = new Random();
                     int angle = newRandom.Next(4) + 2;
@@ -31,12 +31,12 @@ namespace cylaria.Control
                     string filename = Server.MapPath(strPath);
                     System.Drawing.Image image = System.Drawing.Image.FromFile(filename);
 
-                    System.Drawing.Bitmap newImage = new System.Drawing.Bitmap(strImageWidth, strImageHeight);
+                    System.Drawing.Bitmap newImage = new System.Drawing.Bitmap(imageWidth, imageHeight);
                     System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(newImage);
-                    System.Drawing.RectangleF rect = new System.Drawing.RectangleF(0, 0, strImageWidth, strImageHeight);
+                    System.Drawing.RectangleF rect = new System.Drawing.RectangleF(0, 0, imageWidth, imageHeight);
                     System.Drawing.Font myFont = new System.Drawing.Font("Arial", 18, System.Drawing.FontStyle.Bold);
                     System.Drawing.PointF myPoint = new System.Drawing.PointF(20, 10);
-                    g.DrawString(strString, myFont, System.Drawing.Brushes.Crimson, myPoint);
+                    g.DrawString(code, myFont, System.Drawing.Brushes.Crimson, myPoint);
 
                     myFont.Dispose();
                     myFont = new System.Drawing.Font("Arial", 10);
