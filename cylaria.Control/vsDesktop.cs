@@ -24,9 +24,9 @@ namespace cylaria.Control
         private DataTable LoadData(int deskID, string panel)
         {
             string key = PortalUtils.PortletListCacheKey(deskID, panel);
-            object obj = DataCache.GetCache(key);
-            if (obj != null)
-                return (DataTable)obj;
+            object cached = DataCache.GetCache(key);
+            if (cached != null)
+                return (DataTable)cached;
             else
             {
                     string sql =

@@ -163,9 +163,9 @@ namespace cylaria.Control
             window.ActionID = actionID;
             window.Title = "New Windows";
             window.PanelSide = "CenterPanel";
-            WindowController win = new WindowController();
-            win.Insert(window);
-            int winid = win.GetLastestWindowID();
+            WindowController winCtrl = new WindowController();
+            winCtrl.Insert(window);
+            int winid = winCtrl.GetLastestWindowID();
 
             // add welcome html text
             string file = Server.MapPath(this.ResolveUrl("~/setup/welcome.htm"));
