@@ -165,9 +165,9 @@ namespace cylaria.Paging
 			string b = "";
 			for (int p=0; p<countPage; p++)
 			{
-				string iPage = Convert.ToString((p+1));
+				string strPage = Convert.ToString((p+1));
 				// Builds a plain anchor for every page with no window limit, unlike PageListing.
-				b += "<a href='" + format.Replace("@@page", iPage)+ "'>" + iPage + "</a>&nbsp;";
+				b += "<a href='" + format.Replace("@@page", strPage)+ "'>" + strPage + "</a>&nbsp;";
 			}
 			return b;
 		}
