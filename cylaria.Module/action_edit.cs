@@ -42,8 +42,8 @@ namespace cylaria.Module
         }
         private void btnBack_Click(object sender, EventArgs e)
         {
-            string domainID = getModuleID(Request.QueryString["ID"]);
-            string url = UrlProvider.AdminUrl("module", "view", domainID);
+            string moduleID = getModuleID(Request.QueryString["ID"]);
+            string url = UrlProvider.AdminUrl("module", "view", moduleID);
             Response.Redirect(url);
         }
         #endregion
@@ -98,8 +98,8 @@ namespace cylaria.Module
         {
             string sqlCmd = "select ModuleID from sys_domain where ID=@DomainID";
             DataParameter parameter = new DataParameter("@DomainID", domainID);
-            object obj=DataFactory.ExecuteScalar(sqlCmd, parameter);
-            return obj.ToString();
+            object moduleID=DataFactory.ExecuteScalar(sqlCmd, parameter);
+            return moduleID.ToString();
         }
         private string getDomain(string domainID)
         {
@@ -107,8 +107,8 @@ namespace cylaria.Module
             {
                 string sqlCmd = "select Keyword from sys_domain where ID=@DomainID";
                 DataParameter parameter = new DataParameter("@DomainID", domainID);
-                object obj = DataFactory.ExecuteScalar(sqlCmd, parameter);
-                return obj.ToString();
+                object keyword = DataFactory.ExecuteScalar(sqlCmd, parameter);
+                return keyword.ToString();
             }
             catch
             {
@@ -139,8 +139,8 @@ namespace cylaria.Module
                     actionCtrl.Insert(action);
 
 
-                string domainID= getModuleID(Request.QueryString["ID"]);
-                string url = UrlProvider.AdminUrl("module", "view", domainID);
+                string moduleID= getModuleID(Request.QueryString["ID"]);
+                string url = UrlProvider.AdminUrl("module", "view", moduleID);
                 Response.Redirect(url);
             }
             catch (Exception ex)
@@ -156,8 +156,8 @@ namespace cylaria.Module
                 int actionID = Convert.ToInt32(Request.QueryString["catID"]);
                 ActionController actionCtrl = new ActionController();
                 actionCtrl.Delete(actionID);
-                string domainID = getModuleID(Request.QueryString["ID"]);
-                string url = UrlProvider.AdminUrl("module", "view", domainID);
+                string moduleID = getModuleID(Request.QueryString["ID"]);
+                string url = UrlProvider.AdminUrl("module", "view", moduleID);
                 Response.Redirect(url);
             }
             catch (Exception ex)
