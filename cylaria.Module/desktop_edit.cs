@@ -168,17 +168,17 @@ namespace cylaria.Module
       }
       private void LoadAllPath()
       {
-          // Stripping this physical root from each file gives paths relative to the skin folder,
-          // e.g. "C:\site\skins\blue\" plus "layouts\main.ascx" becomes "layouts\main.ascx".
+          // Stripping this physical root from each file gives paths relative to the skin's desktop
+          // folder, e.g. "C:\site\skins\blue\desktop\" plus "layouts\main.ascx" becomes "layouts\main.ascx".
           string desktopPath = Server.MapPath(cylaria.Core.PortalUtils.CurrentSkinPath);
-          string[] folders = System.IO.Directory.GetFiles(desktopPath, "*.ascx", System.IO.SearchOption.AllDirectories  );
+          string[] files = System.IO.Directory.GetFiles(desktopPath, "*.ascx", System.IO.SearchOption.AllDirectories  );
           // The empty first item lets a page have no layout file.
           ddlPath.Items.Add(new ListItem("", ""));
-          for (int i = 0; i < folders.Length; i++)
+          for (int i = 0; i < files.Length; i++)
           {
-              folders[i] = folders[i].Replace(desktopPath, "");
-              if (IsDesktop(folders[i]))
-                  ddlPath.Items.Add(new ListItem(folders[i], folders[i]));
+              files[i] = files[i].Replace(desktopPath, "");
+              if (IsDesktop(files[i]))
+                  ddlPath.Items.Add(new ListItem(files[i], files[i]));
           }
       }
 
