@@ -77,12 +77,12 @@ namespace cylaria.Module
             Object count = DataFactory.ExecuteScalar(sql);
             if (count != null)
             {
-                int intPageCount = Convert.ToInt32(count);
+                int intRecordCount = Convert.ToInt32(count);
                 int intPageSize = CommonFunction.PageSize;
-                int p = Convert.ToInt32(intPageCount / intPageSize);
-                if (intPageSize * p < intPageCount)
-                    p++;
-                return p;
+                int pageCount = intRecordCount / intPageSize;
+                if (intPageSize * pageCount < intRecordCount)
+                    pageCount++;
+                return pageCount;
             }
             else
                 return 0;
