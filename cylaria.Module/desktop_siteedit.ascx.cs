@@ -32,8 +32,8 @@ namespace cylaria.Module
 
         private void BindSkin()
         {
-            string _theme = this.ResolveUrl("~/portal/skins/");
-            string root = Server.MapPath(_theme);
+            string skinPath = this.ResolveUrl("~/portal/skins/");
+            string root = Server.MapPath(skinPath);
             DirectoryInfo dir = new DirectoryInfo(root);
             DirectoryInfo[] dirs = dir.GetDirectories();
             ddlSkin.Items.Add(new ListItem("", ""));
