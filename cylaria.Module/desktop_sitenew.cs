@@ -39,14 +39,14 @@ namespace cylaria.Module
             // ResolveUrl gives an application-relative URL, which MapPath turns into the physical
             // skins folder.
             string skinPath = this.ResolveUrl("~/portal/skins/");
-            string desktopPath = Server.MapPath(skinPath);
-            DirectoryInfo dir = new DirectoryInfo(desktopPath);
+            string skinsFolder = Server.MapPath(skinPath);
+            DirectoryInfo dir = new DirectoryInfo(skinsFolder);
             DirectoryInfo[] dirs = dir.GetDirectories();
             ddlSkin.Items.Add(new ListItem("", ""));
             for (int i = 0; i < dirs.Length; i++)
             {
-                // Splitting on '\\' takes the last segment of a Windows path, i.e. the skin's
-                // folder name.
+                // Splitting on '\\' and on the platform's separator takes the last segment of the
+                // path, i.e. the skin's folder name.
                 string name = ImageLib.GetFileName(dirs[i].FullName, '\\');
                 ddlSkin.Items.Add(new ListItem(name, name )  );                
             }
