@@ -30,7 +30,7 @@ namespace cylaria.Module
 
         protected override void OnInit(EventArgs e)
         {
-            this.Load += new EventHandler(action_edit_Load);
+            this.Load += new EventHandler(domain_edit_Load);
             btnDelete.Click += new System.EventHandler(this.btnDelete_Click);
             btnSave.Click += new System.EventHandler(this.btnSave_Click);
             btnBack.Click += new EventHandler(btnBack_Click);
@@ -94,7 +94,7 @@ namespace cylaria.Module
         #endregion
 
         #region Action's Method
-        private void action_edit_Load(object sender, EventArgs e)
+        private void domain_edit_Load(object sender, EventArgs e)
         {
             try
             {
