@@ -61,9 +61,9 @@ namespace cylaria.Module
 
                 string strSQL = "select desktopid, panelside from sys_window where id = @id";
                 DataParameter dp = new DataParameter("@id", windowid);
-                DataTable desktop = tnx.Select(strSQL, dp);
-                string desktopid=desktop.Rows[0]["desktopid"].ToString();
-                string panelside = desktop.Rows[0]["panelside"].ToString();
+                DataTable window = tnx.Select(strSQL, dp);
+                string desktopid=window.Rows[0]["desktopid"].ToString();
+                string panelside = window.Rows[0]["panelside"].ToString();
 
                 strSQL = "SELECT ID, OrderIndex FROM SYS_Window WHERE (DesktopID = @DesktopID) AND (PanelSide = @PanelSide) ORDER BY OrderIndex";
                 DataParameter[] ps = new DataParameter[2];
