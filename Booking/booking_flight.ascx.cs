@@ -71,9 +71,9 @@ namespace Booking
                 return  false;
 
             }
-            string s1 = Convert.ToString(Session["CODECONFIRM"]);
+            string code = Convert.ToString(Session["CODECONFIRM"]);
             Session.Remove("CODECONFIRM");
-            if (s1 == "" || s1 != txtCodeConfirm.Text.ToUpper())
+            if (code == "" || code != txtCodeConfirm.Text.ToUpper())
             {
                 this.lblMessage.Text = "The text you have enter is not corrected! Please try again.";
                 return false;

@@ -44,9 +44,9 @@ namespace Booking
                 this.lblMessage.Text = "Guest Name canot leave blank!";
                 return false;
             }
-            string s1 = Convert.ToString(Session["CODECONFIRM"]);
+            string code = Convert.ToString(Session["CODECONFIRM"]);
             Session.Remove("CODECONFIRM");
-            if (s1 == "" || s1 != txtCodeConfirm.Text.ToUpper())
+            if (code == "" || code != txtCodeConfirm.Text.ToUpper())
             {
                 this.lblMessage.Text = "The text you have enter is not corrected! Please try again.";
                 return false;
