@@ -56,7 +56,7 @@ namespace DocumentHtml
 
 					if( cylaria.Authentication.Authenticate.IsAdmin)
 					{
-						// Must run before SettingUrl is read for the edit link.
+						// The returned keyword is not used; SettingUrl does not depend on it.
 						GetDomainKeyword(ActionID);
 						lnkEdit.NavigateUrl =SettingUrl;
 						lnkEdit.Visible = true;
