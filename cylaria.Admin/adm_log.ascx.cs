@@ -51,7 +51,7 @@ namespace cylaria.Admin
             DateTime todate   = cldTo.SelectedDate;
             if (fromdate > todate) return null;
 
-            DataTable dr = this.LoadRegisters(fromdate,todate);
+            DataTable dt = this.LoadRegisters(fromdate,todate);
             XmlDocument doc = new XmlDocument();
             doc.LoadXml("<logs></logs>");
             XmlElement root = doc.DocumentElement;
@@ -60,7 +60,7 @@ namespace cylaria.Admin
             {
                 ClientCollection items = new ClientCollection();
                 items.LoadDate(fromdate);
-                int count = this.CountRegister(fromdate,dr);
+                int count = this.CountRegister(fromdate,dt);
                 XmlElement nodelog = doc.CreateElement("log");
                 CommonFunction.AddNode(doc,nodelog,"date",fromdate.ToString("dd-MM"));
                 CommonFunction.AddNode(doc,nodelog,"users",items.CountClient.ToString());

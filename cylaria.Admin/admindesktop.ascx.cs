@@ -28,8 +28,8 @@ namespace cylaria.Admin
                 string module = "adm";				
                 string action = "functions";
                 if (Request["action"] != null) action = Request["action"];
-                System.Web.UI.UserControl placeHolder = (System.Web.UI.UserControl)this.LoadControl(module + "_" + action + ".ascx");
-				this.placePortlet.Controls.Add(placeHolder);
+                System.Web.UI.UserControl portlet = (System.Web.UI.UserControl)this.LoadControl(module + "_" + action + ".ascx");
+				this.placePortlet.Controls.Add(portlet);
 			}
 			catch (Exception ex)
 			{
