@@ -64,7 +64,7 @@ namespace cylaria.ImageGalery
 
 		private void ShowPaging(int count,int pg)
 		{
-			int total=(int)count / page_size;
+			int total=count / page_size;
 			if (total * page_size  <  count)
 				total++;
 			
