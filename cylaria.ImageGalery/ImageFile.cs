@@ -101,14 +101,14 @@ namespace cylaria.ImageGalery
 					String imgpath=related_path + "/" + imgname;
 					imgpath=ResolveUrl(imgpath);
 					String jsScript="javascript:doSelect('"+imgpath+"');";
-					String del_url_div="ImageGalery.aspx?action=ImageFileDel&id="+Server.UrlEncode(imgpath);
+					String del_url="ImageGalery.aspx?action=ImageFileDel&id="+Server.UrlEncode(imgpath);
 					// add new <img> node
 					XmlElement node = doc.CreateElement("img");
 					CommonFunction.AddNode (doc, node, "imgname", imgname);
 					
 					CommonFunction.AddNode (doc, node, "imgpath", imgpath);
 					CommonFunction.AddNode (doc, node, "js",jsScript);
-					CommonFunction.AddNode (doc, node, "del_url",del_url_div);
+					CommonFunction.AddNode (doc, node, "del_url",del_url);
 					
 					nodeRow.AppendChild (node);
 					
@@ -138,8 +138,8 @@ namespace cylaria.ImageGalery
 					String cpath="";
 					if (Request.QueryString["cpath"]!=null)				
 						cpath=Request.QueryString["cpath"];
-					String physicalPath=ROOT_FOLDER + cpath;
-					String serverpath=Server.MapPath(physicalPath);
+					String virtualPath=ROOT_FOLDER + cpath;
+					String serverpath=Server.MapPath(virtualPath);
 					if (cpath.Length>0 && !IsInUploadFolder(serverpath))
 					{
 						Response.Write("Folder not found");
@@ -170,11 +170,11 @@ namespace cylaria.ImageGalery
 					
 					ShowPaging(files.Length,pg);
 					
-					XmlDocument doc=GenXML(files,false,physicalPath,pg);
+					XmlDocument doc=GenXML(files,false,virtualPath,pg);
 					
-					String imageSelect=UrlProvider.RootFolder+ "/portal/galery/imagefile.xsl";
+					String xslpath=UrlProvider.RootFolder+ "/portal/galery/imagefile.xsl";
 					
-					CommonFunction.XMLTransform(xmlTransformer,imageSelect,doc);
+					CommonFunction.XMLTransform(xmlTransformer,xslpath,doc);
 					
 					
 				}
