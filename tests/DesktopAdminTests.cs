@@ -6,7 +6,7 @@ using static cylaria.Tests.Browser;
 
 namespace cylaria.Tests
 {
-    /// <summary>Desktop and site administration (/desktop/{action}/admin.aspx), jobs 16-20.</summary>
+    /// <summary>Desktop and site administration (/desktop/{action}/admin.aspx).</summary>
     [Collection("site")]
     public class DesktopAdminTests
     {

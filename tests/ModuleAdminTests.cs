@@ -7,7 +7,7 @@ using static cylaria.Tests.Browser;
 
 namespace cylaria.Tests
 {
-    /// <summary>Modules, domains, actions (/module/{action}/admin.aspx), the desktop's admin panel and window menu: jobs 21-29.</summary>
+    /// <summary>Modules, domains, actions (/module/{action}/admin.aspx), the desktop's admin panel and window menu.</summary>
     [Collection("site")]
     public class ModuleAdminTests
     {
