@@ -51,11 +51,11 @@ namespace cylaria.Tests
         public void UnknownHostWithAnAliasGoesToTheAliasedSite()
         {
             Browser admin = site.SignedIn();
-            string site1 = new Uri(site.BaseUrl).Authority;
-            admin.Sql("INSERT INTO SYS_Alias (Alias, Site) VALUES ('alias.test', '" + site1 + "')");
+            string siteName = new Uri(site.BaseUrl).Authority;
+            admin.Sql("INSERT INTO SYS_Alias (Alias, Site) VALUES ('alias.test', '" + siteName + "')");
             HttpResponseMessage response = site.Visit("alias.test");
             Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
-            Assert.Equal("http://" + site1 + "/", response.Headers.Location.ToString());
+            Assert.Equal("http://" + siteName + "/", response.Headers.Location.ToString());
         }
 
         [Fact]
