@@ -46,7 +46,7 @@ namespace cylaria.Paging
 				int iCount = Convert.ToInt32(oCount);
 				// Integer division then a bump for any remainder rounds up; e.g. 45 rows with
 				// page_size 20 gives 2, then 3.
-				int iPageCount = Convert.ToInt32(iCount/iPageSize);
+				int iPageCount = iCount/iPageSize;
 				if (iPageCount*iPageSize < iCount) iPageCount ++;
 				return iPageCount;
 			}
@@ -61,7 +61,7 @@ namespace cylaria.Paging
 			{
 				// Expects the query to return a single count value, as from SELECT COUNT(*).
 				int iCount = Convert.ToInt32(oCount);
-				int iPageCount = Convert.ToInt32(iCount/iPageSize);
+				int iPageCount = iCount/iPageSize;
 				if (iPageCount*iPageSize < iCount) iPageCount ++;
 				return iPageCount;
 			}
